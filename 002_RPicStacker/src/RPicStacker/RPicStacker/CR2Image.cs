@@ -662,7 +662,7 @@ namespace com.bridenia.RStacker.RawImage
 	        for (int row = 0; row < imageHeight; row++)
                 for (int column = 0; column < imageWidth; column++)
                 {
-                    uint blackLevel = blackLevelArray[row % blackLevelDimRowCount + column % blackLevelDimColCount * blackLevelDimRowCount] << 8;
+                    uint blackLevel = blackLevelArray[row % blackLevelDimRowCount * blackLevelDimColCount + column % blackLevelDimColCount] << 8;
                     if ( (uint)(imageShortArray[column + activeStartX + (row + activeStartY) * rawImageWidth] << 8) < blackLevel)
                     {
                         image8bitLeftShiftUintArray[column + row * imageWidth] = 0;
@@ -701,7 +701,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 for (int column = 0; column < imageWidth; column++)
                 {
-				    int tmpInt = (int)blackLevelArray[row % blackLevelDimRowCount + column % blackLevelDimColCount * blackLevelDimRowCount];
+				    int tmpInt = (int)blackLevelArray[row % blackLevelDimRowCount * blackLevelDimColCount + column % blackLevelDimColCount];
 				    int tmpInt2 = (int)(image8bitLeftShiftUintArray[column + row * imageWidth] >> 8) + tmpInt;
                     if (tmpInt2 > max_value) tmpInt2 = max_value;
 

@@ -377,7 +377,7 @@ namespace com.bridenia.RStacker.RawImage
 				for (int xIndex = 0; xIndex < imageWidth; xIndex++)
 				{
 
-					uint blackLevelValue = blackLevelArray[yIndex % blackLevelDimRowCount + (xIndex % blackLevelDimColCount) * blackLevelDimRowCount] + blackLevelDeltaV[yIndex] + blackLevelDeltaH[xIndex];
+					uint blackLevelValue = blackLevelArray[(yIndex % blackLevelDimRowCount) * blackLevelDimColCount + xIndex % blackLevelDimColCount] + blackLevelDeltaV[yIndex] + blackLevelDeltaH[xIndex];
 					int imageValue = (int)((image8bitLeftShiftUintArray[xIndex + yIndex * imageWidth] + blackLevelValue) >> 8);
 					if( imageValue > maxPixelValue)
                     {
@@ -821,7 +821,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 for (int xIndex = 0; xIndex < imageWidth; xIndex++)
                 {
-                    uint blackLevelValue = blackLevelArray[yIndex % blackLevelDimRowCount + (xIndex % blackLevelDimColCount) * blackLevelDimRowCount] + blackLevelDeltaH[xIndex] + blackLevelDeltaV[yIndex];
+                    uint blackLevelValue = blackLevelArray[(yIndex % blackLevelDimRowCount) * blackLevelDimColCount + xIndex % blackLevelDimColCount] + blackLevelDeltaH[xIndex] + blackLevelDeltaV[yIndex];
                     // black level > input value ?
                     if ((uint)(imageShortArray[xIndex + activeStartX + (yIndex + activeStartY) * rawImageWidth] << 8) < blackLevelValue)
                     {
