@@ -263,15 +263,6 @@ namespace com.bridenia.RStacker
 		private bool isFlatFieldingPerColorFileApply = false;
 		
 		/// <summary>
-		/// RStacker Constructor
-		/// </summary>
-		public RStacker()
-		{
-			// Windows Form Designer support
-			InitializeComponent();
-		}
-
-		/// <summary>
 		/// 使用している Resources のクリーンアップ
 		/// </summary>
 		protected override void Dispose(bool disposing)

@@ -4,7 +4,7 @@ namespace com.bridenia.RStacker
 {
     class NormalizationFirstQuantile : INormalization
     {
-        public double[] Normalize(uint[] inUintArray, int width_, int height_)
+        public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
         {
             uint length = (uint)inUintArray.Length;
 

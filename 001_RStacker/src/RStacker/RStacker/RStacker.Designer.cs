@@ -1,4 +1,3 @@
-using IRawImage.Config;
 namespace com.bridenia.RStacker{
     partial class RStacker{
         private void InitializeComponent(){

@@ -1,0 +1,23 @@
+namespace com.bridenia.RStacker.Normalization
+{
+    /// <summary>
+    /// Divides every non-zero pixel by param in raw sensor units (param &lt;&lt; 8 in the 8-bit-shifted arrays).
+    /// </summary>
+    class NormalizationAbs : INormalization
+    {
+        public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
+        {
+            double[] ret = new double[inUintArray.Length];
+            double standard = (double)((ulong)param << 8);
+
+            for (int i = 0; i < width_ * height_; i++)
+            {
+                if (inUintArray[i] > 0)
+                {
+                    ret[i] = inUintArray[i] / standard;
+                }
+            }
+            return ret;
+        }
+    }
+}
