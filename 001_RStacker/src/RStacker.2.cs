@@ -99,6 +99,10 @@ namespace com.bridenia.RStacker {
       textBoxApplyPrefix.Text                         = outputFilePrefixApply;
       checkBoxDarkSubtractionApply.Checked            = isDarkSubtractionApply;
       labelApplyOutFolder.Text                        = outputFolderNameApply;
+      if (isUseSameFolderApply)
+        radioButtonUseSameFolderApply.Checked = true;
+      else
+        radioButtonDirectFolderApply.Checked = true;
       checkBoxIsUseMedianFilterApply.Checked          = isUseMedianFilterApply;
       checkBoxIsUseProcessInfoSuffixApply.Checked     = isUseProcessInfoSuffixApply;
       checkBoxApplyFlat.Checked                       = isFlatFieldingApply;
@@ -308,6 +312,7 @@ namespace com.bridenia.RStacker {
       //Apply
       isFlatFieldingApply                     = checkBoxApplyFlat.Checked;
       isFlatFieldingPerColorFileApply         = checkBoxIsUsePerChannelFlat.Checked;
+      isUseSameFolderApply                    = radioButtonUseSameFolderApply.Checked;
     }
     #endregion
 
