@@ -43,6 +43,7 @@ namespace com.bridenia.Tests
                 FormHarness.Find<TextBox>(form, "textBoxFlatStdPercentile").Text = "25";
                 Assert.True(form.ValidateChildren());
                 FormHarness.Find<TextBox>(form, "textBoxDarkPrefix").Text = "night_";
+                FormHarness.Find<RadioButton>(form, "radioButtonDirectFolderApply").Checked = true;
                 form.Close();
                 Assert.True(File.Exists(Path.Combine(dir, RStackerForm.CONFIG_FILE_NAME)));
 
@@ -50,6 +51,7 @@ namespace com.bridenia.Tests
                 Assert.True(FormHarness.Find<RadioButton>(form, "radioButtonFlatStdPercentile").Checked);
                 Assert.Equal("25", FormHarness.Find<TextBox>(form, "textBoxFlatStdPercentile").Text);
                 Assert.Equal("night_", FormHarness.Find<TextBox>(form, "textBoxDarkPrefix").Text);
+                Assert.True(FormHarness.Find<RadioButton>(form, "radioButtonDirectFolderApply").Checked);
                 form.Close();
             })));
         }
