@@ -11,6 +11,7 @@ namespace com.bridenia.Tests
     public class RStackerSettingsTest : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "rstacker-" + Guid.NewGuid().ToString("N"));
+        private readonly string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
 
         public RStackerSettingsTest()
         {
@@ -20,6 +21,7 @@ namespace com.bridenia.Tests
 
         public void Dispose()
         {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             Directory.Delete(dir, true);
         }
 
