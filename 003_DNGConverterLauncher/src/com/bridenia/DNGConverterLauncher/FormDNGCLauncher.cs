@@ -357,9 +357,9 @@ namespace com.bridenia.DNGConverterLauncher
                     proc.WaitForExit();
                     try
                     {
-                        if (!File.Exists(workingPath + "\\" + tempName))
+                        if (!File.Exists(workingPath + Path.DirectorySeparatorChar + tempName))
                         {
-                            logger.Error("File does not exist:" + workingPath + "\\" + tempName);
+                            logger.Error("File does not exist:" + workingPath + Path.DirectorySeparatorChar + tempName);
                             MessageBox.Show("File does not exist.", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             stopWatch.Stop();
                             this.buttonRun.Enabled = true;
@@ -367,7 +367,7 @@ namespace com.bridenia.DNGConverterLauncher
                             this.labelStatus.Text = "READY";
                             return;
                         }
-                        DngExif exif = new DngExif(workingPath + "\\" + tempName);
+                        DngExif exif = new DngExif(workingPath + Path.DirectorySeparatorChar + tempName);
                         string[] addStrArray = new string[6];
                         addStrArray[0] = origFileName;
                         addStrArray[1] = nowDateTimeStr;
@@ -391,7 +391,7 @@ namespace com.bridenia.DNGConverterLauncher
                         addStrArray[4] = "F" + exif.FNumber.ToString().Replace(".", "-");
                         addStrArray[5] = "org" + exif.CreateDateTime.Replace(":", "").Replace(" ", "_");
                         StringBuilder builder = new StringBuilder();
-                        builder.Append(workingPath + "\\" + this.prefixString);
+                        builder.Append(workingPath + Path.DirectorySeparatorChar + this.prefixString);
                         if (this.addInfoIntList.Count > 0)
                         {
                             for (int j = 0; j < this.addInfoIntList.Count; j++)
@@ -408,7 +408,7 @@ namespace com.bridenia.DNGConverterLauncher
                             builder.Append(origFileName);
                         }
                         builder.Append(".dng");
-                        File.Move(workingPath + "\\" + tempName, builder.ToString());
+                        File.Move(workingPath + Path.DirectorySeparatorChar + tempName, builder.ToString());
                     }
                     catch (Exception exc)
                     {

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace com.bridenia.Tests
+{
+    // Plumbing for tests that drive real forms (under Mono + Xvfb)
+    public static class FormHarness
+    {
+        // Runs action on its own STA (UI) thread and rethrows what it threw
+        public static void RunOnUiThread(Action action, int timeoutMs = 120000)
+        {
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try { action(); }
+                catch (Exception e) { error = e; }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            if (!thread.Join(timeoutMs))
+            {
+                throw new TimeoutException("UI thread did not finish");
+            }
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
+        }
+
+        // Runs action (on the UI thread); each form that opens meanwhile and matches is handed once to handle.
+        // A handler that throws closes its form; the exception is rethrown after action.
+        public static void HandleForms(Func<Form, bool> match, Action<Form> handle, Action action)
+        {
+            HashSet<Form> seen = new HashSet<Form>();
+            Exception error = null;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (form.Visible && match(form) && seen.Add(form))
+                        {
+                            try { handle(form); }
+                            catch (Exception exc) { error = error ?? exc; form.Close(); }
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Capture(error).Throw();
+            }
+        }
+
+        // Runs action (on the UI thread), answers every message box it opens with answer; returns their texts
+        public static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
+        {
+            List<string> texts = new List<string>();
+            HandleForms(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                f.DialogResult = answer;
+            }, action);
+            return texts;
+        }
+
+        // The control named name anywhere in root
+        public static T Find<T>(Control root, string name) where T : Control
+        {
+            return (T)root.Controls.Find(name, true).Single();
+        }
+    }
+}
