@@ -38,7 +38,7 @@ namespace com.bridenia.Tests
         [Fact]
         public void SettingsSurviveCloseAndStart()
         {
-            FormHarness.RunSta(() => Assert.Empty(FormHarness.AnswerBoxes(DialogResult.OK, () =>
+            FormHarness.RunOnUiThread(() => Assert.Empty(FormHarness.AnswerMessageBoxes(DialogResult.OK, () =>
             {
                 RStackerForm form = Start();
                 FormHarness.Find<RadioButton>(form, "radioButtonFlatStdPercentile").Checked = true;
@@ -61,7 +61,7 @@ namespace com.bridenia.Tests
         [Fact]
         public void InvalidFlatStandardIsRefused()
         {
-            FormHarness.RunSta(() =>
+            FormHarness.RunOnUiThread(() =>
             {
                 RStackerForm form = Start();
                 TextBox percentile = FormHarness.Find<TextBox>(form, "textBoxFlatStdPercentile");
@@ -70,7 +70,7 @@ namespace com.bridenia.Tests
                 {
                     percentile.Text = values[0];
                     abs.Text = values[1];
-                    Assert.Single(FormHarness.AnswerBoxes(DialogResult.OK, () => Assert.False(form.ValidateChildren())));
+                    Assert.Single(FormHarness.AnswerMessageBoxes(DialogResult.OK, () => Assert.False(form.ValidateChildren())));
                 }
                 percentile.Text = "100";
                 abs.Text = "3";
