@@ -931,11 +931,16 @@ namespace com.bridenia.RStacker
 
         private void buttonRemoveFlat_Click(object sender, EventArgs e)
         {
-           
+            if (listBoxSrcFileFlat.SelectedIndex < 0) return;
+            srcFlatFileStringList.RemoveAt(listBoxSrcFileFlat.SelectedIndex);
+            listBoxSrcFileFlat.Items.RemoveAt(listBoxSrcFileFlat.SelectedIndex);
         }
 
         private void buttonRemoveDark_Click(object sender, EventArgs e)
         {
+            if (listBoxSrcFileDark.SelectedIndex < 0) return;
+            srcDarkFileStringList.RemoveAt(listBoxSrcFileDark.SelectedIndex);
+            listBoxSrcFileDark.Items.RemoveAt(listBoxSrcFileDark.SelectedIndex);
         }
 
         private void trackBarSigmaFactor_Scroll(object sender, EventArgs e)

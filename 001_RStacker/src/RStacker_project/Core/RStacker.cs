@@ -739,6 +739,9 @@ namespace com.bridenia.RStacker
 
         private void buttonRemoveApply_Click(object sender, EventArgs e)
         {
+            if (listBoxSrcFileApply.SelectedIndex < 0) return;
+            srcApplyFileStringList.RemoveAt(listBoxSrcFileApply.SelectedIndex);
+            listBoxSrcFileApply.Items.RemoveAt(listBoxSrcFileApply.SelectedIndex);
         }
 
         private void buttonApplyOutBrowse_Click(object sender, EventArgs e)
