@@ -351,6 +351,8 @@ namespace com.bridenia.RStacker
                 for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                 {
                     baseImageArray_[pixelCount_i] = rawImage_.Image8bitLeftShiftValueUintArray[pixelCount_i];
+                    if (isUseDarkS)
+                        baseImageArray_[pixelCount_i] = baseImageArray_[pixelCount_i] > darkRawImageS.Image8bitLeftShiftValueUintArray[pixelCount_i] ? baseImageArray_[pixelCount_i] - darkRawImageS.Image8bitLeftShiftValueUintArray[pixelCount_i] : 0;
                 }
             }
 

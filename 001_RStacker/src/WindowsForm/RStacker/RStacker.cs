@@ -149,6 +149,8 @@ namespace com.bridenia.RStacker
                         for (int j = 0; j < pixelCount; j++)
                         {
                             ulongArray[j] = retImageUintArrayS[j];
+                            if (isUseDarkS)
+                                ulongArray[j] = retImageUintArrayS[j] > darkRawImageS.Image8bitLeftShiftValueUintArray[j] ? retImageUintArrayS[j] - darkRawImageS.Image8bitLeftShiftValueUintArray[j] : 0;
                         }
                     }
 
