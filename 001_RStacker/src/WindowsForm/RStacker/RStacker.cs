@@ -383,6 +383,7 @@ namespace com.bridenia.RStacker
                     MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     MessageBox.Show(ex.StackTrace, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     sw.Stop();
+                    return;
                 }
             }
             else
@@ -548,6 +549,7 @@ namespace com.bridenia.RStacker
                     MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     MessageBox.Show(ex.StackTrace, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     sw.Stop();
+                    return;
                 }
             }
 
