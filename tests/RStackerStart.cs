@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+using com.bridenia.RStacker;
+using RStackerForm = com.bridenia.RStacker.RStacker;
+
+namespace com.bridenia.Tests
+{
+    // Base of RStacker form tests: a temp folder dir serves as the exe folder (config.dat) and application data
+    public abstract class RStackerStart : IDisposable
+    {
+        protected readonly string dir = Path.Combine(Path.GetTempPath(), "rstacker-" + Guid.NewGuid().ToString("N"));
+        private readonly string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        protected RStackerStart()
+        {
+            Directory.CreateDirectory(dir);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir); // application data: ActiveAreaList.xml
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
+            Directory.Delete(dir, true);
+        }
+
+        // Starts RStacker as Program.Main does on Mono, with its exe folder (config.dat) in dir
+        protected RStackerForm Start()
+        {
+            Program.pltid = PlatformID.Unix;
+            Program.appExecPath = dir;
+            var form = new RStackerForm();
+            form.Show();
+            return form;
+        }
+    }
+}
