@@ -351,6 +351,8 @@ namespace com.bridenia.RStacker
                 for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                 {
                     baseImageArray_[pixelCount_i] = rawImage_.Image8bitLeftShiftValueUintArray[pixelCount_i];
+                    if (isUseDarkS)
+                        baseImageArray_[pixelCount_i] = baseImageArray_[pixelCount_i] > darkRawImageS.Image8bitLeftShiftValueUintArray[pixelCount_i] ? baseImageArray_[pixelCount_i] - darkRawImageS.Image8bitLeftShiftValueUintArray[pixelCount_i] : 0;
                 }
             }
 
@@ -931,11 +933,16 @@ namespace com.bridenia.RStacker
 
         private void buttonRemoveFlat_Click(object sender, EventArgs e)
         {
-           
+            if (listBoxSrcFileFlat.SelectedIndex < 0) return;
+            srcFlatFileStringList.RemoveAt(listBoxSrcFileFlat.SelectedIndex);
+            listBoxSrcFileFlat.Items.RemoveAt(listBoxSrcFileFlat.SelectedIndex);
         }
 
         private void buttonRemoveDark_Click(object sender, EventArgs e)
         {
+            if (listBoxSrcFileDark.SelectedIndex < 0) return;
+            srcDarkFileStringList.RemoveAt(listBoxSrcFileDark.SelectedIndex);
+            listBoxSrcFileDark.Items.RemoveAt(listBoxSrcFileDark.SelectedIndex);
         }
 
         private void trackBarSigmaFactor_Scroll(object sender, EventArgs e)

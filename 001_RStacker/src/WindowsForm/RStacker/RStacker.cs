@@ -149,6 +149,8 @@ namespace com.bridenia.RStacker
                         for (int j = 0; j < pixelCount; j++)
                         {
                             ulongArray[j] = retImageUintArrayS[j];
+                            if (isUseDarkS)
+                                ulongArray[j] = retImageUintArrayS[j] > darkRawImageS.Image8bitLeftShiftValueUintArray[j] ? retImageUintArrayS[j] - darkRawImageS.Image8bitLeftShiftValueUintArray[j] : 0;
                         }
                     }
 
@@ -381,6 +383,7 @@ namespace com.bridenia.RStacker
                     MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     MessageBox.Show(ex.StackTrace, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     sw.Stop();
+                    return;
                 }
             }
             else
@@ -546,6 +549,7 @@ namespace com.bridenia.RStacker
                     MessageBox.Show(ex.Message, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     MessageBox.Show(ex.StackTrace, "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     sw.Stop();
+                    return;
                 }
             }
 
