@@ -194,7 +194,7 @@ namespace com.bridenia.RStacker
         private void ChangeLogLevel(int logLevel_)
         {
             log4net.Core.Level[] loglevelArray = {
-                log4net.Core.Level.Error,
+                log4net.Core.Level.Off,
                 log4net.Core.Level.Error,
                 log4net.Core.Level.Warn,
                 log4net.Core.Level.Info,
