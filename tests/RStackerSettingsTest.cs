@@ -15,10 +15,8 @@ using RStackerForm = com.bridenia.RStacker.RStacker;
 namespace com.bridenia.Tests
 {
     [Collection("Forms")]
-    public class RStackerSettingsTest : IDisposable
+    public class RStackerSettingsTest : RStackerStart
     {
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "rstacker-" + Guid.NewGuid().ToString("N"));
-        private readonly string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
         // Mono's file dialog adds the files it opens to the user's recently used files: put back as they were
         private readonly string recent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".recently-used");
         private readonly byte[] recentSaved;
@@ -28,8 +26,6 @@ namespace com.bridenia.Tests
 
         public RStackerSettingsTest()
         {
-            Directory.CreateDirectory(dir);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir); // application data: ActiveAreaList.xml
             recentSaved = File.Exists(recent) ? File.ReadAllBytes(recent) : null;
             // RStacker's log file (LogFileAppender) is written in dir meanwhile
             RuntimeHelpers.RunClassConstructor(typeof(RStackerForm).TypeHandle);
@@ -40,25 +36,15 @@ namespace com.bridenia.Tests
             log.ActivateOptions();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             log.File = logFile;
             log.Threshold = logThreshold;
             log.ActivateOptions();
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             if (recentSaved == null) File.Delete(recent); else File.WriteAllBytes(recent, recentSaved);
-            Directory.Delete(dir, true);
+            base.Dispose();
         }
 
-        // Starts RStacker as Program.Main does on Mono, with its exe folder (config.dat) in dir
-        private RStackerForm Start()
-        {
-            Program.pltid = PlatformID.Unix;
-            Program.appExecPath = dir;
-            var form = new RStackerForm();
-            form.Show();
-            return form;
-        }
 
         private string Write(string name)
         {

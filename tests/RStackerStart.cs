@@ -17,7 +17,7 @@ namespace com.bridenia.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir); // application data: ActiveAreaList.xml
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             Directory.Delete(dir, true);
