@@ -11,21 +11,26 @@ namespace com.bridenia.Tests
     // Plumbing for tests that drive real forms (under Mono + Xvfb)
     public static class FormHarness
     {
-        // Runs action on its own STA (UI) thread and rethrows what it threw
+        // Runs action on its own STA (UI) thread and rethrows what it threw, or what its message loop caught
         public static void RunOnUiThread(Action action, int timeoutMs = 120000)
         {
             Exception error = null;
+            ThreadExceptionEventHandler caught = (s, e) => error = error ?? e.Exception;
             Thread thread = new Thread(() =>
             {
+                Application.ThreadException += caught;
                 try { action(); }
                 catch (Exception e) { error = e; }
+                finally { Application.ThreadException -= caught; }
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             if (!thread.Join(timeoutMs))
             {
-                throw new TimeoutException("UI thread did not finish");
+                // what keeps it waiting: the forms still open on it
+                throw new TimeoutException("UI thread did not finish; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().ToList()
+                    .Select(f => f.GetType().Name + " \"" + (f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) ?? f.Text) + "\"")));
             }
             if (error != null)
             {
@@ -33,9 +38,9 @@ namespace com.bridenia.Tests
             }
         }
 
-        // Runs action (on the UI thread); each form that opens meanwhile and matches is handed once to handle.
-        // A handler that throws closes its form; the exception is rethrown after action.
-        public static void HandleForms(Func<Form, bool> match, Action<Form> handle, Action action)
+        // Runs action (on the UI thread); each form of this thread that opens meanwhile and matches is handed once
+        // (or everyTick while it stays open) to handle. A handler that throws closes its form; the exception is rethrown after action.
+        public static void HandleForms(Func<Form, bool> match, Action<Form> handle, Action action, bool everyTick = false)
         {
             HashSet<Form> seen = new HashSet<Form>();
             Exception error = null;
@@ -45,7 +50,7 @@ namespace com.bridenia.Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        if (form.Visible && match(form) && seen.Add(form))
+                        if (form.Visible && !form.InvokeRequired && match(form) && (seen.Add(form) || everyTick))
                         {
                             try { handle(form); }
                             catch (Exception exc) { error = error ?? exc; form.Close(); }

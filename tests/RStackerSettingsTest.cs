@@ -163,14 +163,14 @@ namespace com.bridenia.Tests
             });
         }
 
-        // Clicks Get Active Area and opens dng in the file dialog; returns the message boxes, answered with answer
+        // Clicks Get Active Area and opens dng in the file dialog (again on each tick until it closes); returns the message boxes, answered with answer
         private static List<string> GetActiveArea(Form form, string dng, DialogResult answer)
         {
             return FormHarness.AnswerMessageBoxes(answer, () => FormHarness.HandleForms(f => f.GetType().Name == "DialogForm", f =>
             {
                 f.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = dng;
                 ((Button)f.AcceptButton).PerformClick();
-            }, () => Click(form, "buttonGetActiveArea")));
+            }, () => Click(form, "buttonGetActiveArea"), true));
         }
 
         private static string ShowActiveAreaList(Form form)

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using com.bridenia.RStacker;
 using RStackerForm = com.bridenia.RStacker.RStacker;
 
@@ -10,6 +12,10 @@ namespace com.bridenia.Tests
     {
         protected readonly string dir = Path.Combine(Path.GetTempPath(), "rstacker-" + Guid.NewGuid().ToString("N"));
         private readonly string appData = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        // The form's static settings and their values before any start: each start begins with them, as a new process does
+        private static readonly FieldInfo[] statics = typeof(RStackerForm).GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+            .Where(f => !f.IsInitOnly && !f.IsLiteral && (f.FieldType.IsValueType || f.FieldType == typeof(string))).ToArray();
+        private static readonly object[] startValues = statics.Select(f => f.GetValue(null)).ToArray();
 
         protected RStackerStart()
         {
@@ -28,6 +34,7 @@ namespace com.bridenia.Tests
         {
             Program.pltid = PlatformID.Unix;
             Program.appExecPath = dir;
+            for (int i = 0; i < statics.Length; i++) statics[i].SetValue(null, startValues[i]);
             var form = new RStackerForm();
             form.Show();
             return form;
