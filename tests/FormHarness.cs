@@ -38,9 +38,9 @@ namespace com.bridenia.Tests
             }
         }
 
-        // Runs action (on the UI thread); each form of this thread that opens meanwhile and matches is handed once
-        // (or everyTick while it stays open) to handle. A handler that throws closes its form; the exception is rethrown after action.
-        public static void HandleForms(Func<Form, bool> match, Action<Form> handle, Action action, bool everyTick = false)
+        // Runs action (on the UI thread); each form of this thread that opens meanwhile and matches is handed once to handle.
+        // A handler that throws closes its form; the exception is rethrown after action.
+        public static void HandleForms(Func<Form, bool> match, Action<Form> handle, Action action)
         {
             HashSet<Form> seen = new HashSet<Form>();
             Exception error = null;
@@ -50,7 +50,7 @@ namespace com.bridenia.Tests
                 {
                     foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
                     {
-                        if (form.Visible && !form.InvokeRequired && match(form) && (seen.Add(form) || everyTick))
+                        if (form.Visible && !form.InvokeRequired && match(form) && seen.Add(form))
                         {
                             try { handle(form); }
                             catch (Exception exc) { error = error ?? exc; form.Close(); }

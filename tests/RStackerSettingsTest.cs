@@ -163,14 +163,18 @@ namespace com.bridenia.Tests
             });
         }
 
-        // Clicks Get Active Area and opens dng in the file dialog (again on each tick until it closes); returns the message boxes, answered with answer
+        // Clicks Get Active Area and opens dng in the file dialog; returns the message boxes, answered with answer
         private static List<string> GetActiveArea(Form form, string dng, DialogResult answer)
         {
             return FormHarness.AnswerMessageBoxes(answer, () => FormHarness.HandleForms(f => f.GetType().Name == "DialogForm", f =>
             {
-                f.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = dng;
-                ((Button)f.AcceptButton).PerformClick();
-            }, () => Click(form, "buttonGetActiveArea"), true));
+                // as the user does: into dng's folder first (the dialog opens in the last one, which may be gone), then dng
+                foreach (string name in new[] { Path.GetDirectoryName(dng), dng })
+                {
+                    f.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = name;
+                    ((Button)f.AcceptButton).PerformClick();
+                }
+            }, () => Click(form, "buttonGetActiveArea")));
         }
 
         private static string ShowActiveAreaList(Form form)
