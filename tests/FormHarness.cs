@@ -30,7 +30,7 @@ namespace com.bridenia.Tests
             {
                 // what keeps it waiting: the forms still open on it
                 throw new TimeoutException("UI thread did not finish; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().ToList()
-                    .Select(f => f.GetType().Name + " \"" + (f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) ?? f.Text) + "\"")));
+                    .Select(f => f.GetType().Name + " \"" + Text(f) + "\"")));
             }
             if (error != null)
             {
@@ -66,14 +66,20 @@ namespace com.bridenia.Tests
             }
         }
 
+        // What a form says: a Mono message box's message, else its title
+        private static string Text(Form f)
+        {
+            FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text != null ? (string)text.GetValue(f) : f.Text;
+        }
+
         // Runs action (on the UI thread), answers every message box it opens with answer; returns their texts
         public static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
         {
             List<string> texts = new List<string>();
             HandleForms(f => f.GetType().Name == "MessageBoxForm", f =>
             {
-                FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                texts.Add(Text(f));
                 f.DialogResult = answer;
             }, action);
             return texts;
