@@ -7,9 +7,13 @@ namespace com.bridenia.RStacker.Normalization
     {
         public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
         {
-            double[] ret = new double[inUintArray.Length];
-            double standard = (double)((ulong)param << 8);
+            return Divide(inUintArray, width_, height_, (double)((ulong)param << 8));
+        }
 
+        // Every non-zero pixel divided by standard, zero pixels stay 0 (the other normalizations divide through it too)
+        internal static double[] Divide(uint[] inUintArray, int width_, int height_, double standard)
+        {
+            double[] ret = new double[inUintArray.Length];
             for (int i = 0; i < width_ * height_; i++)
             {
                 if (inUintArray[i] > 0)

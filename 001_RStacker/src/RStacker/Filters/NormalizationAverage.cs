@@ -7,8 +7,6 @@ namespace com.bridenia.RStacker.Normalization
     {
         public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
         {
-            double[] ret = new double[inUintArray.Length];
-
             double sum = 0;
             int count = 0;
             for (int i = 0; i < width_ * height_; i++)
@@ -21,18 +19,10 @@ namespace com.bridenia.RStacker.Normalization
             }
             if (count == 0)
             {
-                return ret;
+                return new double[inUintArray.Length];
             }
 
-            double average = sum / count;
-            for (int i = 0; i < width_ * height_; i++)
-            {
-                if (inUintArray[i] > 0)
-                {
-                    ret[i] = inUintArray[i] / average;
-                }
-            }
-            return ret;
+            return NormalizationAbs.Divide(inUintArray, width_, height_, sum / count);
         }
     }
 }

@@ -10,8 +10,6 @@ namespace com.bridenia.RStacker.Normalization
     {
         public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
         {
-            double[] ret = new double[inUintArray.Length];
-
             List<uint> nonZero = new List<uint>();
             for (int i = 0; i < width_ * height_; i++)
             {
@@ -22,21 +20,13 @@ namespace com.bridenia.RStacker.Normalization
             }
             if (nonZero.Count == 0)
             {
-                return ret;
+                return new double[inUintArray.Length];
             }
             nonZero.Sort();
 
             // index of the value at param percent (as NormalizationFirstQuantile takes 25%); 100% is the largest
             int pos = Math.Min(nonZero.Count - 1, (int)(nonZero.Count * param / 100.0));
-            double standard = nonZero[pos];
-            for (int i = 0; i < width_ * height_; i++)
-            {
-                if (inUintArray[i] > 0)
-                {
-                    ret[i] = inUintArray[i] / standard;
-                }
-            }
-            return ret;
+            return NormalizationAbs.Divide(inUintArray, width_, height_, nonZero[pos]);
         }
     }
 }
