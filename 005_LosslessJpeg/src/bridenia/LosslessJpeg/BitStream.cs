@@ -313,12 +313,8 @@ namespace com.bridenia.util.LosslessJpeg
             }
             else
             {
-                srcDataArray[currentBytePos] |= (byte)~(-1 << srcDataRemainedBit);
-                if (srcDataArray[currentBytePos] == 0xff)
-                {
-                    currentBytePos++;
-                    srcDataArray[currentBytePos] = 0x00;
-                }
+                SetBitValue(~(-1 << srcDataRemainedBit), srcDataRemainedBit); // 1-bit padding, stuffed as any full byte
+                currentBytePos--;
             }
             byte[] tmpArray = new byte[currentBytePos + 1];
             Array.Copy(srcDataArray, 0, tmpArray, 0, (currentBytePos + 1));
