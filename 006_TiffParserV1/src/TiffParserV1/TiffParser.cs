@@ -161,7 +161,7 @@ namespace com.bridenia.util
             }
 
             // Exif IFD
-            if (isParseExif)
+            if (isParseExif && tagValueDictionary.ContainsKey(0x8769))
             {
 
                 byte[] exifByteArray = GetTagRawValueByteArray(0x8769);
@@ -192,7 +192,7 @@ namespace com.bridenia.util
             }
 
             // Sub IFD for raw and embedded jpeg image
-            if (isParseSubIFD)
+            if (isParseSubIFD && tagValueDictionary.ContainsKey(0x014A))
             {
                 byte[] subIfdByteArray = this.GetValueByteArray(0x014A);
 

@@ -231,6 +231,8 @@ namespace com.bridenia.RStacker.RawImage
             officialImageHeight = 0;
             officialImageWidth = 0;
             imageDataOffsetAddress = 0;
+            autoLightingOptimizeFlagAddress1 = 0;
+            autoLightingOptimizeFlagAddress2 = 0;
 
             isParsed = false;
         }

@@ -424,7 +424,7 @@ namespace com.bridenia.RStacker.RawImage
 
                     int simdSize = TIFF_TAG_IMAGEWIDTH;
                     int rowNumberForLine = rowNumberForStrip / simdSize;
-                    int digestResultSize = fileLength / (simdSize * simdSize);
+                    int digestResultSize = ((rawImageRowPerStrip + simdSize - 1) / simdSize) * ((rowNumberForStrip + simdSize - 1) / simdSize);
 
                     MD5CryptoServiceProvider md5Provider2 = new MD5CryptoServiceProvider();
                     byte[] md5ResultArray = new byte[digestResultSize * 16];
@@ -435,14 +435,17 @@ namespace com.bridenia.RStacker.RawImage
                     for (int strpi = 0; strpi < rawImageRowPerStrip; strpi += simdSize)
                         for (int linej = 0; linej < rowNumberForStrip; linej += simdSize)
                         {
-                            for (int lanek = 0; lanek < simdSize; lanek++)
+                            // a block at the right or bottom edge holds only the rows and bytes left there
+                            int laneCount = Math.Min(simdSize, rawImageRowPerStrip - strpi);
+                            int laneLength = Math.Min(simdSize, rowNumberForStrip - linej);
+                            for (int lanek = 0; lanek < laneCount; lanek++)
                             {
                                 Array.Copy(
                                     rawImageByteArray, linej + ((strpi + lanek) * rowNumberForStrip),
-                                    rawImageArray, lanek * simdSize,
-                                    simdSize);
+                                    rawImageArray, lanek * laneLength,
+                                    laneLength);
                             }
-                            Array.Copy(md5Provider2.ComputeHash(rawImageArray),
+                            Array.Copy(md5Provider2.ComputeHash(rawImageArray, 0, laneCount * laneLength),
                                 0,
                                 md5ResultArray,
                                 targetIndex,

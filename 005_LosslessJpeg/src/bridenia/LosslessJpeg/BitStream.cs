@@ -78,7 +78,7 @@ namespace com.bridenia.util.LosslessJpeg
                 srcDataRemainedBit = 8;
                 currenBitPos = 0;
                 currentBytePos++;
-                if (srcDataArray[currentBytePos] == 0xff)
+                if (currentBytePos < srcDataArray.Length && srcDataArray[currentBytePos] == 0xff)
                 {
                     isFFFlag = true;
                 }
@@ -111,7 +111,7 @@ namespace com.bridenia.util.LosslessJpeg
 
                     //以0xff00為值看待，不要當做0xff
                     currentBytePos++;
-                    isFFFlag = false;
+                    isFFFlag = (srcDataArray[currentBytePos] == 0xff);
                 }
             }
             else
@@ -134,7 +134,7 @@ namespace com.bridenia.util.LosslessJpeg
                         currenBitPos = 0;
                         currentBytePos++;
 
-                        if (srcDataArray[currentBytePos] == 0xff)
+                        if (currentBytePos < srcDataArray.Length && srcDataArray[currentBytePos] == 0xff)
                         {
                             isFFFlag = true;
                         }
