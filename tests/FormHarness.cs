@@ -11,17 +11,20 @@ namespace com.bridenia.Tests
     // Plumbing for tests that drive real forms (under Mono + Xvfb)
     public static class FormHarness
     {
-        // Runs action on its own STA (UI) thread and rethrows what it threw, or what its message loop caught
+        // Runs action on its own STA (UI) thread and rethrows what it threw, or what its message loop or a worker thread
+        // did not catch (which ends the program outside the test host)
         public static void RunOnUiThread(Action action, int timeoutMs = 120000)
         {
             Exception error = null;
             ThreadExceptionEventHandler caught = (s, e) => error = error ?? e.Exception;
+            UnhandledExceptionEventHandler uncaught = (s, e) => error = error ?? (Exception)e.ExceptionObject;
             Thread thread = new Thread(() =>
             {
                 Application.ThreadException += caught;
+                AppDomain.CurrentDomain.UnhandledException += uncaught;
                 try { action(); }
                 catch (Exception e) { error = e; }
-                finally { Application.ThreadException -= caught; }
+                finally { Application.ThreadException -= caught; AppDomain.CurrentDomain.UnhandledException -= uncaught; }
             });
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
@@ -73,15 +76,34 @@ namespace com.bridenia.Tests
             return text != null ? (string)text.GetValue(f) : f.Text;
         }
 
-        // Runs action (on the UI thread), answers every message box it opens with answer; returns their texts
+        // Runs action (on the UI thread), answers every message box it opens with answer; returns their texts.
+        // A worker thread's box is answered on its thread too, as the UI thread may wait for the worker without pumping.
         public static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
         {
             List<string> texts = new List<string>();
-            HandleForms(f => f.GetType().Name == "MessageBoxForm", f =>
+            HashSet<Form> answered = new HashSet<Form>();
+            Func<Form, bool> isBox = f => f.GetType().Name == "MessageBoxForm";
+            Action<Form> answerBox = f =>
             {
-                texts.Add(Text(f));
+                lock (answered)
+                {
+                    if (!answered.Add(f)) return;
+                    texts.Add(Text(f));
+                }
                 f.DialogResult = answer;
-            }, action);
+            };
+            using (new System.Threading.Timer(state =>
+            {
+                try
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        if (f.Visible && isBox(f)) f.BeginInvoke(answerBox, f);
+                }
+                catch (Exception) { } // a form closing meanwhile
+            }, null, 500, 500))
+            {
+                HandleForms(isBox, answerBox, action);
+            }
             return texts;
         }
 

@@ -197,6 +197,9 @@ namespace com.bridenia.Tests
             FormHarness.RunOnUiThread(() =>
             {
                 RStackerForm form = Start();
+                string c = Path.Combine(dir, "c.dng"); // compressed: load error 8, nothing registered
+                RawFileWriter.WriteDng(c, model, 8, 6, Raw, black, new byte[] { 1, 0, 2, 1 }, true);
+                Assert.Equal(new[] { ResourceRStacker.MsgFailedToLoadFile + c + " : (Unsupported compression method)" }, GetActiveArea(form, c, DialogResult.OK));
                 Assert.Equal(new[] { registered }, GetActiveArea(form, a, DialogResult.OK));
                 Assert.Equal(new[] { question }, GetActiveArea(form, b, DialogResult.Cancel));
                 Assert.Equal(model + ":(4,2)-(12,8) CFA:GRBG(2x2)\n", ShowActiveAreaList(form));

@@ -304,5 +304,75 @@ namespace com.bridenia.Tests
                 Assert.Equal(new[] { e0, e1, existing, wide }.OrderBy(f => f), Directory.GetFiles(dir, "*.dng").OrderBy(f => f));
             });
         }
+
+        // A DNG that fails to load: Compression 7 (load error 8)
+        string Unloadable(string name)
+        {
+            string path = Path.Combine(dir, name);
+            RawFileWriter.WriteDng(path, "Canon EOS 6D", W, H, (x, y) => Raw(x, y, 0), new uint[] { BLACK }, Rggb, true);
+            return path;
+        }
+
+        [Fact]
+        public void AFileThatFailsToLoadStopsAOneByOneComposite()
+        {
+            RunForm(() =>
+            {
+                string[] frames = Enumerable.Range(0, 6).Select(k => Frame("t" + k + ".dng", 30 * k)).ToArray();
+                string bad = Unloadable("bad.dng");
+                C<ComboBox>("comboBoxMaxThreads").SelectedIndex = 1; // two threads, three files each
+                C<RadioButton>("radioButtonFlatLighten").Checked = true;
+                AutoName("Flat", "");
+                // the dark; the first file of the second thread; a later file of it
+                foreach (int at in new[] { -1, 3, 4 })
+                {
+                    C<Button>("buttonAllClearFlat").PerformClick();
+                    Drop("listBoxSrcFileFlat", frames.Select((f, k) => k == at ? bad : f).ToArray());
+                    C<CheckBox>("checkBoxEnableDarkSubtractionFlat").Checked = at < 0;
+                    Drop("labelDarkFileFlat", bad);
+                    List<string> texts = Click("tabPageCreateMasterFlat", "buttonRunFlat");
+                    Assert.Contains(texts, t => t.StartsWith(ResourceRStacker.MsgFailedToLoadFile + bad));
+                    Assert.Contains("Failed to Load File.", texts);
+                    Assert.DoesNotContain(texts, t => t.StartsWith(ResourceRStacker.MsgFinished));
+                }
+                Assert.Empty(Directory.GetFiles(dir, "*Lighten*"));
+            });
+        }
+
+        [Fact]
+        public void ApplySkipsALightThatFailsToLoadAndStopsOnADarkOrFlatThatFails()
+        {
+            RunForm(() =>
+            {
+                string l0 = Frame("l0.dng", 2000), l2 = Frame("l2.dng", 2600), bad = Unloadable("bad.dng");
+                C<ComboBox>("comboBoxMaxThreads").SelectedIndex = 0; // the files in turn
+                Drop("listBoxSrcFileApply", l0, bad, l2);
+                C<TextBox>("textBoxApplyPrefix").Text = "skip_";
+                List<string> texts = Click("tabPageApplyDarkAndFlat", "buttonApply");
+                Assert.Contains(ResourceRStacker.MsgFailedToLoadFile + bad + " : (Unsupported compression method)", texts);
+                Assert.StartsWith(ResourceRStacker.MsgFinished, texts.Last());
+                Assert.Equal(new[] { "skip_l0_", "skip_l2_" }, Directory.GetFiles(dir, "skip_*").Select(f => Path.GetFileName(f).Substring(0, 8)).OrderBy(f => f));
+
+                C<Button>("buttonApplyAllClear").PerformClick();
+                Drop("listBoxSrcFileApply", l0, l2);
+                C<TextBox>("textBoxApplyPrefix").Text = "stop_";
+                // the dark; the flat; the per-colour green and blue flats
+                foreach (string failing in new[] { "Dark", "Flat", "G", "B" })
+                {
+                    C<CheckBox>("checkBoxDarkSubtractionApply").Checked = failing == "Dark";
+                    Drop("labelDarkFileApply", bad);
+                    C<CheckBox>("checkBoxApplyFlat").Checked = failing != "Dark";
+                    C<CheckBox>("checkBoxIsUsePerChannelFlat").Checked = failing.Length == 1;
+                    Drop("labelFlatApply", failing == "Flat" ? bad : Frame("flat.dng", 900));
+                    Drop("labelFlatApplyG", failing == "G" ? bad : Frame("flat.dng", 900));
+                    Drop("labelFlatApplyB", failing == "B" ? bad : Frame("flat.dng", 900));
+                    texts = Click("tabPageApplyDarkAndFlat", "buttonApply");
+                    Assert.Contains(texts, t => t.StartsWith(ResourceRStacker.MsgFailedToLoadFile + bad));
+                    Assert.Contains("Failed to Load File.", texts);
+                    Assert.DoesNotContain(texts, t => t.StartsWith(ResourceRStacker.MsgFinished));
+                }
+                Assert.Empty(Directory.GetFiles(dir, "stop_*"));
+            });
+        }
     }
 }

@@ -329,6 +329,8 @@ namespace com.bridenia.RStacker
                     logger.Error("Failed to Load File:" + srcFileArray_[0]);
                 }
                 MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[0] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                isLoadFailedS = true;
+                return;
             }
             else
             {
@@ -373,6 +375,8 @@ namespace com.bridenia.RStacker
                             logger.Error("Failed to Load File:" + srcFileArray_[fileIndex_]);
                         }
                         MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[fileIndex_] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        isLoadFailedS = true;
+                        return;
                     }
                     else
                     {
@@ -481,7 +485,7 @@ namespace com.bridenia.RStacker
                         logger.Error("Failed to Load File:" + srcRawFileNameArray_[fileIndex_]);
                     }
                     MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcRawFileNameArray_[fileIndex_] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
-
+                    continue;
                 }
                 int srcImageWidthTmp_ = srcImage_.ImageWidth;
                 int srcImageHeightTmp_ = srcImage_.ImageHeight;
@@ -1014,7 +1018,12 @@ namespace com.bridenia.RStacker
                 string fileName = ofd_.FileName;
                 DngImage dngImage_ = new DngImage();
                 dngImage_.Initialize(this,false);
-                dngImage_.Load(fileName);
+                int retVal_ = dngImage_.Load(fileName);
+                if (retVal_ != 0)
+                {
+                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + fileName + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 ActiveArea aa_ = new ActiveArea();
                 aa_.modelName = dngImage_.ModelName;
                 aa_.startX = dngImage_.ActiveAreaStartX;

@@ -20,6 +20,7 @@ namespace com.bridenia.RStacker
         private static bool isUseMedianFilterOnZeroPointS = false;
         private static bool isUseRegisteredActiveArea = false;
         private static List<uint[]> uintArrayListS = new List<uint[]>();
+        private static bool isLoadFailedS = false; // a thread's file failed to load
         private static int sigmaClipIteration = 5;
         private static float sigmaClipFactor = 2.0f;
 

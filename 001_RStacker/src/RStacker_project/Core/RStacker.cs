@@ -96,6 +96,7 @@ namespace com.bridenia.RStacker
                             ResourceRStacker.MsgFailedToLoadFile + darkFileName 
                             + " : (" + errorMsgDicitonary[ret] + ")",
                             "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        throw new ApplicationException("Failed to Load File.");
                     }
                     else
                     {
@@ -129,6 +130,7 @@ namespace com.bridenia.RStacker
                         MessageBox.Show(
                             ResourceRStacker.MsgFailedToLoadFile + fileNameStringFlatFileApply,
                             ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        throw new ApplicationException("Failed to Load File.");
                     }
                     else if (isLoggingEnable)
                     {
@@ -194,6 +196,7 @@ namespace com.bridenia.RStacker
                                 ResourceRStacker.MsgFailedToLoadFile + fileNameStringFlatGFileApply 
                                 + " : (" + errorMsgDicitonary[ret] + ")", 
                                 "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            throw new ApplicationException("Failed to Load File.");
                         }
                         else
                         {
@@ -236,6 +239,7 @@ namespace com.bridenia.RStacker
                                 ResourceRStacker.MsgFailedToLoadFile + fileNameStringFlatBFileApply
                                 + " : (" + errorMsgDicitonary[ret] + ")", 
                                 "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            throw new ApplicationException("Failed to Load File.");
                         }
                         else
                         {

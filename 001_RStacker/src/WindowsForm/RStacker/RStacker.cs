@@ -77,6 +77,7 @@ namespace com.bridenia.RStacker
                                 logger.Error("Failed to Load File:" + darkFileName);
                             }
                             MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + darkFileName, ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            throw new ApplicationException("Failed to Load File.");
                         }
                         else
                         {
@@ -165,6 +166,7 @@ namespace com.bridenia.RStacker
                         int fileCount = srcFileStringList.Count;
                         List<string> tmpSrcFileStringList = new List<string>();
                         uintArrayListS.Clear();
+                        isLoadFailedS = false;
                         for (int i = 0; i < maxThreadCount; i++)
                         {
                             uintArrayListS.Add(new uint[pixelCount]);
@@ -246,6 +248,10 @@ namespace com.bridenia.RStacker
                                         break;
                                 }
                             }
+                        }
+                        if (isLoadFailedS)
+                        {
+                            throw new ApplicationException("Failed to Load File.");
                         }
                         if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
                         {
