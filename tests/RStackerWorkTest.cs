@@ -344,7 +344,7 @@ namespace com.bridenia.Tests
         {
             RunForm(() =>
             {
-                string l0 = Frame("l0.dng", 2000), l2 = Frame("l2.dng", 2600), bad = Unloadable("bad.dng");
+                string l0 = Frame("l0.dng", 2000), l2 = Frame("l2.dng", 2600), flat = Frame("flat.dng", 900), bad = Unloadable("bad.dng");
                 C<ComboBox>("comboBoxMaxThreads").SelectedIndex = 0; // the files in turn
                 Drop("listBoxSrcFileApply", l0, bad, l2);
                 C<TextBox>("textBoxApplyPrefix").Text = "skip_";
@@ -363,9 +363,9 @@ namespace com.bridenia.Tests
                     Drop("labelDarkFileApply", bad);
                     C<CheckBox>("checkBoxApplyFlat").Checked = failing != "Dark";
                     C<CheckBox>("checkBoxIsUsePerChannelFlat").Checked = failing.Length == 1;
-                    Drop("labelFlatApply", failing == "Flat" ? bad : Frame("flat.dng", 900));
-                    Drop("labelFlatApplyG", failing == "G" ? bad : Frame("flat.dng", 900));
-                    Drop("labelFlatApplyB", failing == "B" ? bad : Frame("flat.dng", 900));
+                    Drop("labelFlatApply", failing == "Flat" ? bad : flat);
+                    Drop("labelFlatApplyG", failing == "G" ? bad : flat);
+                    Drop("labelFlatApplyB", failing == "B" ? bad : flat);
                     texts = Click("tabPageApplyDarkAndFlat", "buttonApply");
                     Assert.Contains(texts, t => t.StartsWith(ResourceRStacker.MsgFailedToLoadFile + bad));
                     Assert.Contains("Failed to Load File.", texts);
