@@ -1,6 +1,6 @@
 using System;
 
-namespace com.bridenia.RStacker
+namespace com.bridenia.RStacker.Normalization
 {
     class NormalizationFirstQuantile : INormalization
     {
