@@ -70,7 +70,7 @@ namespace com.bridenia.RStacker
                     {
                         int ret = 0;
                         ret = darkRawImageS.Load(darkFileName);
-                        if (ret != 0)
+                        if (ret != LOAD_SUCCESS)
                         {
                             if (isLoggingEnable)
                             {
@@ -95,7 +95,7 @@ namespace com.bridenia.RStacker
                     IRawImage rawSrc = RawImageFactory.CreateRawImage(srcFileStringList[0]);
                     rawSrc.Initialize(this, isUseRegisteredActiveArea);
                     int ret1 = rawSrc.Load(srcFileStringList[0]);
-                    if (ret1 != 0)
+                    if (ret1 != LOAD_SUCCESS)
                     {
                         if (isLoggingEnable)
                         {
@@ -155,7 +155,7 @@ namespace com.bridenia.RStacker
                         }
                     }
 
-                    if ((srcFileStringList.Count / maxThreadCount) > 2)
+                    if ((srcFileStringList.Count / maxThreadCount) > MINIMUM_COUNT_START_MULTI_THREAD)
                     {
                         if (isLoggingEnable)
                         {
@@ -175,7 +175,7 @@ namespace com.bridenia.RStacker
                         for (int i = 0; i < maxThreadCount; i++)
                         {
                             int ite_first = lastStartFrom;
-                            int ite_end = (int)(fileCount * ((float)(i + 1) / (float)maxThreadCount));
+                            int ite_end = (int)(fileCount * ((float)(i + 1) / maxThreadCount));
                             if (i == (maxThreadCount - 1))
                             {
                                 ite_end = fileCount;
@@ -189,17 +189,17 @@ namespace com.bridenia.RStacker
                             string[] srcFileStrings = tmpSrcFileStringList.ToArray();
 
                             threadList.Add(new Thread(SequentialCompositeCalculateWorker));
-                            SequentialCompositeWrokerContainer thread150 = new SequentialCompositeWrokerContainer();
-                            thread150.mode = calculateMode;
-                            thread150.threadNumber = i;
-                            thread150.srcFileArray = srcFileStrings;
-                            thread150.pixelCount = pixelCount;
-                            thread150.rstackerObj = this;
+                            SequentialCompositeWorkerContainer threadVariables = new SequentialCompositeWorkerContainer();
+                            threadVariables.mode = calculateMode;
+                            threadVariables.threadNumber = i;
+                            threadVariables.srcFileArray = srcFileStrings;
+                            threadVariables.pixelCount = pixelCount;
+                            threadVariables.rstackerObj = this;
                             if (isLoggingEnable)
                             {
                                 logger.Debug("Starting Thread #" + i + " from file#" + ite_first + " to file#" + (ite_end - 1));
                             }
-                            threadList[i].Start(thread150);
+                            threadList[i].Start(threadVariables);
                         }
                         for (int i = 0; i < maxThreadCount; i++)
                         {
@@ -257,7 +257,7 @@ namespace com.bridenia.RStacker
                         {
                             for (int j = 0; j < pixelCount; j++)
                             {
-                                retImageUintArrayS[j] = (uint)(retImageUintArrayS[j] / (uint)srcFileStringList.Count);
+                                retImageUintArrayS[j] = retImageUintArrayS[j] / (uint)srcFileStringList.Count;
                             }
                         }
                     }
@@ -274,7 +274,7 @@ namespace com.bridenia.RStacker
                                 rawSrc = RawImageFactory.CreateRawImage(srcFileStringList[g]);
                                 rawSrc.Initialize(this, isUseRegisteredActiveArea);
                                 int ret2 = rawSrc.Load(srcFileStringList[g]);
-                                if (ret2 != 0)
+                                if (ret2 != LOAD_SUCCESS)
                                 {
                                     if (isLoggingEnable)
                                     {
@@ -307,7 +307,7 @@ namespace com.bridenia.RStacker
                                     logger.Debug(" Image Size : " + rawSrc.ImageWidth + "x" + rawSrc.ImageHeight );
                                 }
                                 uint[] retImageUintArray = rawSrc.Image8bitLeftShiftValueUintArray;
-                                switch ((int)calculateMode)
+                                switch (calculateMode)
                                 {
                                     case ((int)ImageCalculateMethod.METHOD_MAX):
                                         for (int idx = 0; idx < pixelCount; idx++)
@@ -405,7 +405,7 @@ namespace com.bridenia.RStacker
                         IRawImage raw = RawImageFactory.CreateRawImage(srcFileStringList[i]);
                         raw.Initialize(this, isUseRegisteredActiveArea);
                         int ret = raw.Load(srcFileStringList[i]);
-                        if (ret != 0)
+                        if (ret != LOAD_SUCCESS)
                         {
                             if (isLoggingEnable)
                             {
@@ -455,7 +455,7 @@ namespace com.bridenia.RStacker
                     if (isUseDarkS)
                     {
                         int ret = darkRawImageS.Load(darkFileName);
-                        if (ret != 0)
+                        if (ret != LOAD_SUCCESS)
                         {
                             if (isLoggingEnable)
                             {
@@ -513,7 +513,7 @@ namespace com.bridenia.RStacker
                         for (int i = 0; i < maxThreadCount; i++)
                         {
                             int ite_first = lastStartFrom;
-                            int ite_end = (int)(pixelCount * ((float)(i + 1) / (float)maxThreadCount));
+                            int ite_end = (int)(pixelCount * ((float)(i + 1) / maxThreadCount));
                             if (i == (maxThreadCount - 1))
                             {
                                 ite_end = pixelCount;
@@ -587,12 +587,10 @@ namespace com.bridenia.RStacker
                     {
                         logger.Debug("Starting to output 3 files by each color.");
                     }
-                    int width = rawImageList[0].CfaRepeatPatternDim[0];
-                    int height = rawImageList[0].CfaRepeatPatternDim[1];
-                    List<uint[]> splitedUintArray = SplitColorArray(retImageUintArrayS, masterWidth, masterHeight, rawImageList[0].CfaPattern, width, height);
-                    uint[] arrayRch = splitedUintArray[0];
-                    uint[] arrayGch = splitedUintArray[1];
-                    uint[] arrayBch = splitedUintArray[2];
+                    List<uint[]> splitUintArray = SplitColorArray(retImageUintArrayS, masterWidth, masterHeight, rawImageList[0].CfaPattern, rawImageList[0].CfaRepeatPatternDim[0], rawImageList[0].CfaRepeatPatternDim[1]);
+                    uint[] arrayRch = splitUintArray[COLOR_RED];
+                    uint[] arrayGch = splitUintArray[COLOR_GREEN];
+                    uint[] arrayBch = splitUintArray[COLOR_BLUE];
                     int retSave = 0;
                     retSave = rawImageList[0].SaveAs(outputFileName[0], arrayRch);
                     if (retSave != 0)

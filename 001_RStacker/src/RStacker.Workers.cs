@@ -24,7 +24,7 @@ namespace com.bridenia.RStacker
                 for (int column_ = 0; column_ < width_; column_++)
                 {
                     int target_ = row_ * width_ + column_;
-                    int colorIndex_ = (int)cfaPattern_[(row_ % cfaPatternDimHeight_ ) * cfaPatternDimWidth_ + column_ % cfaPatternDimWidth_];
+                    int colorIndex_ = cfaPattern_[(row_ % cfaPatternDimHeight_ ) * cfaPatternDimWidth_ + column_ % cfaPatternDimWidth_];
                     retArray[colorIndex_][target_] = inUintArray_[target_];
                 }
             }
@@ -46,7 +46,7 @@ namespace com.bridenia.RStacker
 
             switch (compMode_)
             {
-                case 0:
+                case CALCULATE_MODE_AVERAGE:
                     //Ave
                     if (isLoggingEnable)
                     {
@@ -91,18 +91,17 @@ namespace com.bridenia.RStacker
 
                                 aas_ = calcStdev(valueTmpList_);
                                 uint sigma_ = aas_.sigma;
-                                uint sigma2_ = (uint)(sigmaClipFactor * sigma_);
-                                uint upperLimit_ = averageTmp_ + sigma2_;
+                                uint clipRange_ = (uint)(sigmaClipFactor * sigma_);
+                                uint upperLimit_ = averageTmp_ + clipRange_;
                                 uint lowerLimit_ = 0;
-                                if (averageTmp_ > sigma2_)
+                                if (averageTmp_ > clipRange_)
                                 {
-                                    lowerLimit_ = averageTmp_ - sigma2_;
+                                    lowerLimit_ = averageTmp_ - clipRange_;
                                 }
 
                                 bool removeFlag_ = false;
-                                int valueTmpListCountM1_ = valueTmpList_.Count - 1;
                                 ulong averageAccom_ = 0;
-                                for (int i = valueTmpListCountM1_; i >= 0; i--)
+                                for (int i = valueTmpList_.Count - 1; i >= 0; i--)
                                 {
                                     if ((valueTmpList_[i] < lowerLimit_) || (valueTmpList_[i] > upperLimit_))
                                     {
@@ -139,7 +138,7 @@ namespace com.bridenia.RStacker
                         }
                     }
                     break;
-                case 1:
+                case CALCULATE_MODE_MEDIAN:
                     //Med
                     if (isLoggingEnable)
                     {
@@ -188,12 +187,12 @@ namespace com.bridenia.RStacker
                                 uint sigma_ = aas_.sigma;
                                 averageTmp_ = aas_.average;
 
-                                uint sigma2_ = (uint)(sigmaClipFactor * sigma_);
-                                uint upperLimit_ = averageTmp_ + sigma2_;
+                                uint clipRange_ = (uint)(sigmaClipFactor * sigma_);
+                                uint upperLimit_ = averageTmp_ + clipRange_;
                                 uint lowerLimit_ = 0;
-                                if (averageTmp_ > sigma2_)
+                                if (averageTmp_ > clipRange_)
                                 {
-                                    lowerLimit_ = averageTmp_ - sigma2_;
+                                    lowerLimit_ = averageTmp_ - clipRange_;
                                 }
 
                                 bool removeFlag_ = false;
@@ -238,7 +237,7 @@ namespace com.bridenia.RStacker
                     }
 
                     break;
-                case 2:
+                case CALCULATE_MODE_LIGHTEN:
                     //Lighten
                     if (isLoggingEnable)
                     {
@@ -269,7 +268,7 @@ namespace com.bridenia.RStacker
                         retImageUintArrayS[index_] = outArray_[uintArrayListCount_ - 1];
                     }
                     break;
-                case 3:
+                case CALCULATE_MODE_DARKEN:
                     //Dark
                     if (isLoggingEnable)
                     {
@@ -311,7 +310,7 @@ namespace com.bridenia.RStacker
         /// <param name="o"></param>
         private static void SequentialCompositeCalculateWorker(object o)
         {
-            SequentialCompositeWrokerContainer sawc_ = (SequentialCompositeWrokerContainer)o;
+            SequentialCompositeWorkerContainer sawc_ = (SequentialCompositeWorkerContainer)o;
             int compMode_ = sawc_.mode;
             string[] srcFileArray_ = sawc_.srcFileArray;
             int threadNum_ = sawc_.threadNumber;
@@ -322,7 +321,7 @@ namespace com.bridenia.RStacker
             rawImage_.Initialize(rstackerObj_, isUseRegisteredActiveArea);
 
             int retVal_ = rawImage_.Load(srcFileArray_[0]);
-            if (retVal_ != 0)
+            if (retVal_ != LOAD_SUCCESS)
             {
                 if (isLoggingEnable)
                 {
@@ -348,7 +347,7 @@ namespace com.bridenia.RStacker
             //Create base image
 
             uint[] baseImageArray_ = new uint[pixelCount_];
-            if (compMode_ == 0)
+            if (compMode_ == CALCULATE_MODE_AVERAGE)
             {
                 for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                 {
@@ -368,7 +367,7 @@ namespace com.bridenia.RStacker
                     rawImage_.Initialize(rstackerObj_, isUseRegisteredActiveArea);
 
                     retVal_ = rawImage_.Load(srcFileArray_[fileIndex_]);
-                    if (retVal_ != 0)
+                    if (retVal_ != LOAD_SUCCESS)
                     {
                         if (isLoggingEnable)
                         {
@@ -389,7 +388,7 @@ namespace com.bridenia.RStacker
 
                     switch (compMode_)
                     {
-                        case 0:
+                        case CALCULATE_MODE_AVERAGE:
                             for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                             {
                                 if(isUseDarkS){
@@ -401,7 +400,7 @@ namespace com.bridenia.RStacker
                                     }
                             }
                             break;
-                        case 2:
+                        case CALCULATE_MODE_LIGHTEN:
                             for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                             {
                                 if (uintArrayListS[threadNum_][pixelCount_i] < tempImageArray_[pixelCount_i])
@@ -410,7 +409,7 @@ namespace com.bridenia.RStacker
                                 }
                             }
                             break;
-                        case 3:
+                        case CALCULATE_MODE_DARKEN:
                             for (int pixelCount_i = 0; pixelCount_i < pixelCount_; pixelCount_i++)
                             {
                                 if (uintArrayListS[threadNum_][pixelCount_i] > tempImageArray_[pixelCount_i])
@@ -429,7 +428,7 @@ namespace com.bridenia.RStacker
             }
 
             //Out Thread's Value
-            if (compMode_ == 0)
+            if (compMode_ == CALCULATE_MODE_AVERAGE)
             {
                 for (int i = 0; i < pixelCount_; i++)
                 {
@@ -469,7 +468,7 @@ namespace com.bridenia.RStacker
             string[] newFileNameArray_ = awc_.newFileNameArray;
             bool isUseFlat_ = awc_.isUseFlat;
             uint medianFilterParamTmp_ = awc_.medianFilterParam;
-            bool isUseMeidanFilterTmp_ = awc_.isUseMedianFilter;
+            bool isUseMedianFilterTmp_ = awc_.isUseMedianFilter;
             IHost iHostTmp_ = awc_.iHost;
 
             for (int fileIndex_ = 0; fileIndex_ < srcRawFileNameArray_.Length; fileIndex_++)
@@ -478,7 +477,7 @@ namespace com.bridenia.RStacker
                 srcImage_.Initialize(iHostTmp_, isUseRegisteredActiveArea);
 
                 int retVal_ = srcImage_.Load(srcRawFileNameArray_[fileIndex_]);
-                if (retVal_ != 0)
+                if (retVal_ != LOAD_SUCCESS)
                 {
                     if (isLoggingEnable)
                     {
@@ -508,14 +507,14 @@ namespace com.bridenia.RStacker
                         logger.Debug(" CFA Pattern : " + srcImageCfaPatternColDim_.ToString() + "x" + srcImageCfaPatternRowDim_.ToString());
                         for (int i = 0; i < srcImageCfaPatternRowDim_; i++)
                         {
-                            StringBuilder test_ = new StringBuilder();
-                            test_.Append("  Row #" + i.ToString() + ":");
+                            StringBuilder cfaRowText_ = new StringBuilder();
+                            cfaRowText_.Append("  Row #" + i.ToString() + ":");
                             for (int j = 0; j < srcImageCfaPatternColDim_; j++)
                             {
-                                test_.Append(colorStringArray[srcImageCfaPattern[cfaCounter_]]);
+                                cfaRowText_.Append(colorStringArray[srcImageCfaPattern[cfaCounter_]]);
                                 cfaCounter_++;
                             }
-                            logger.Debug(test_.ToString());
+                            logger.Debug(cfaRowText_.ToString());
                         }
                     }
                 }
@@ -543,17 +542,17 @@ namespace com.bridenia.RStacker
                             {
                                 switch (srcImageCfaPattern[((imageRow_ % srcImageCfaPatternRowDim_) * srcImageCfaPatternColDim_ + imageCol_ % srcImageCfaPatternColDim_)])
                                 {
-                                    case 0:
+                                    case COLOR_RED:
                                         if(awc_.flatRedDoubleArray[baseTmp_] > 0){
                                             pixelTmp_ = (ulong)(pixelTmp_ / awc_.flatRedDoubleArray[baseTmp_]);
                                         }
                                         break;
-                                    case 1:
+                                    case COLOR_GREEN:
                                         if(awc_.flatGreenDoubleArray[baseTmp_] > 0){
                                             pixelTmp_ = (ulong)(pixelTmp_ / awc_.flatGreenDoubleArray[baseTmp_]);
                                         }
                                         break;
-                                    case 2:
+                                    case COLOR_BLUE:
                                         if (awc_.flatBlueDoubleArray[baseTmp_] > 0) {
                                             pixelTmp_ = (ulong)(pixelTmp_ / awc_.flatBlueDoubleArray[baseTmp_]);
                                          }
@@ -568,7 +567,7 @@ namespace com.bridenia.RStacker
                     }//each pixels of a row.
                 }//each row of pixels
 
-                if (isUseMeidanFilterTmp_)
+                if (isUseMedianFilterTmp_)
                 {
                     IImageFilter medianFilterTmp_ = new ImageFilterRawMedian();
                     newUintArrayTmp_ = medianFilterTmp_.ApplyFilter(newUintArrayTmp_ ,srcImageWidthTmp_ , srcImageHeightTmp_ , srcImage_.CfaPattern , srcImageCfaPatternRowDim_ ,srcImageCfaPatternColDim_, medianFilterParamTmp_);
@@ -963,21 +962,21 @@ namespace com.bridenia.RStacker
         private void trackBarRedSize_Scroll(object sender, EventArgs e)
         {
             medianFilterParam = (medianFilterParam & 0xffffff00) | (uint)(trackBarRedSize.Value);
-            int calcedvalue_ = (int)trackBarRedSize.Value * 2 + 1;
+            int calcedvalue_ = trackBarRedSize.Value * 2 + 1;
             labelRedValue.Text = calcedvalue_.ToString() + "x" + calcedvalue_.ToString();
         }
 
         private void trackBarGreenSize_Scroll(object sender, EventArgs e)
         {
             medianFilterParam = (medianFilterParam & 0xffff00ff) | (uint)(trackBarGreenSize.Value << 8);
-            int calcedvalue_ = (int)trackBarGreenSize.Value * 2 + 1;
+            int calcedvalue_ = trackBarGreenSize.Value * 2 + 1;
             labelGreenValue.Text = calcedvalue_.ToString() + "x" + calcedvalue_.ToString();
         }
 
         private void trackBarBlueSize_Scroll(object sender, EventArgs e)
         {
             medianFilterParam = (medianFilterParam & 0xff00ffff) | (uint)(trackBarBlueSize.Value << 16);
-            int calcedvalue_ = (int)trackBarBlueSize.Value * 2 + 1;
+            int calcedvalue_ = trackBarBlueSize.Value * 2 + 1;
             labelBlueValue.Text = calcedvalue_.ToString() + "x" + calcedvalue_.ToString();
         }
 
@@ -1019,7 +1018,7 @@ namespace com.bridenia.RStacker
                 DngImage dngImage_ = new DngImage();
                 dngImage_.Initialize(this,false);
                 int retVal_ = dngImage_.Load(fileName);
-                if (retVal_ != 0)
+                if (retVal_ != LOAD_SUCCESS)
                 {
                     MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + fileName + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;

@@ -26,7 +26,7 @@ namespace com.bridenia.RStacker
     /// <summary>
     /// Arguments of SequentialCompositeCalculateWorker: a run of files read one by one.
     /// </summary>
-    internal class SequentialCompositeWrokerContainer
+    internal class SequentialCompositeWorkerContainer
     {
         public int mode;
         public int threadNumber;

@@ -7,7 +7,7 @@ namespace com.bridenia.RStacker.Normalization
     {
         public double[] Normalize(uint[] inUintArray, int width_, int height_, double param)
         {
-            return Divide(inUintArray, width_, height_, (double)((ulong)param << 8));
+            return Divide(inUintArray, width_, height_, (ulong)param << 8);
         }
 
         // Every non-zero pixel divided by standard, zero pixels stay 0 (the other normalizations divide through it too)

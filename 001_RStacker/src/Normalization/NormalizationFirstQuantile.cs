@@ -32,7 +32,7 @@ namespace com.bridenia.RStacker.Normalization
                 {
                     if (inUintArray[y * width_ + x] > 0)
                     {
-                        ret[y * width_ + x] = (double)inUintArray[y * width_ + x] / first_quantile;
+                        ret[y * width_ + x] = inUintArray[y * width_ + x] / first_quantile;
                     }
                 }
             }
