@@ -15,7 +15,7 @@ namespace com.bridenia.util.LosslessJpeg
         /// <summary>
         /// StreamData搭配用的目前bit位置
         /// </summary>
-        private int currenBitPos = 0;
+        private int currentBitPos = 0;
 
         /// <summary>
         /// StreamData搭配用的目前byte位置
@@ -26,13 +26,13 @@ namespace com.bridenia.util.LosslessJpeg
         /// StreamData搭配用的bit長度
         /// </summary>
         private int bitLength;
-        private int srcDataRemainedBit = 8;
+        private int srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
         private bool isFFFlag = false;
 
         public int CurrentBitPos
         {
-            get { return currenBitPos; }
-            set { currenBitPos = value; }
+            get { return currentBitPos; }
+            set { currentBitPos = value; }
         }
 
         public int CurrentBytePos
@@ -71,12 +71,12 @@ namespace com.bridenia.util.LosslessJpeg
             }
             int temp = srcDataArray[currentBytePos] & (1 << (srcDataRemainedBit - 1));
             srcDataRemainedBit--;
-            currenBitPos++;
+            currentBitPos++;
 
             if (srcDataRemainedBit == 0)
             {
-                srcDataRemainedBit = 8;
-                currenBitPos = 0;
+                srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
+                currentBitPos = 0;
                 currentBytePos++;
                 if (currentBytePos < srcDataArray.Length && srcDataArray[currentBytePos] == 0xff)
                 {
@@ -127,11 +127,11 @@ namespace com.bridenia.util.LosslessJpeg
                 {
                     if (srcDataRemainedBit == tmpLength)
                     {
-                        int tmpBitValue = (((srcDataArray[currentBytePos] << currenBitPos)) & 0xff) >> (8 - tmpLength);
+                        int tmpBitValue = (((srcDataArray[currentBytePos] << currentBitPos)) & 0xff) >> (BitStream.BIT_BYTE_LENGTH - tmpLength);
                         getValue = getValue << tmpLength | tmpBitValue;
                         tmpLength = 0;
                         srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
-                        currenBitPos = 0;
+                        currentBitPos = 0;
                         currentBytePos++;
 
                         if (currentBytePos < srcDataArray.Length && srcDataArray[currentBytePos] == 0xff)
@@ -152,22 +152,22 @@ namespace com.bridenia.util.LosslessJpeg
                     }
                     else
                     {
-                        int tmpBitValue = (((srcDataArray[currentBytePos] << currenBitPos)) & 0xff) >> (8 - tmpLength);
+                        int tmpBitValue = (((srcDataArray[currentBytePos] << currentBitPos)) & 0xff) >> (BitStream.BIT_BYTE_LENGTH - tmpLength);
                         getValue = getValue << tmpLength | tmpBitValue;
                         srcDataRemainedBit -= tmpLength;
-                        currenBitPos += tmpLength;
+                        currentBitPos += tmpLength;
                         tmpLength = 0;
                     }
 
                 }
                 else
                 {
-                    int tmpBitValue = (((srcDataArray[currentBytePos] << currenBitPos)) & 0xff) >> (8 - srcDataRemainedBit);
+                    int tmpBitValue = (((srcDataArray[currentBytePos] << currentBitPos)) & 0xff) >> (BitStream.BIT_BYTE_LENGTH - srcDataRemainedBit);
                     getValue = getValue << srcDataRemainedBit | tmpBitValue;
                     tmpLength -= srcDataRemainedBit;
 
-                    srcDataRemainedBit = 8;
-                    currenBitPos = 0;
+                    srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
+                    currentBitPos = 0;
 
                     currentBytePos++;
 
@@ -205,7 +205,7 @@ namespace com.bridenia.util.LosslessJpeg
         {
             srcDataArray = inArray;
             bitLength = inArray.Length * BitStream.BIT_BYTE_LENGTH;
-            currenBitPos = 0;
+            currentBitPos = 0;
             currentBytePos = 0;
             srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
             if (srcDataArray[currentBytePos] == 0xff)
@@ -221,7 +221,7 @@ namespace com.bridenia.util.LosslessJpeg
         public void InitWriter(int bufferSize)
         {
             srcDataArray = new byte[bufferSize];
-            currenBitPos = 0;
+            currentBitPos = 0;
             currentBytePos = 0;
             srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
             bitLength = 0;
@@ -230,7 +230,7 @@ namespace com.bridenia.util.LosslessJpeg
         public void Reset()
         {
             currentBytePos = 0;
-            currenBitPos = 0;
+            currentBitPos = 0;
             srcDataRemainedBit = BitStream.BIT_BYTE_LENGTH;
             isFFFlag = false;
         }
@@ -238,7 +238,7 @@ namespace com.bridenia.util.LosslessJpeg
         public void Rewind(int bitLength_)
         {
             srcDataRemainedBit += bitLength_;
-            while (srcDataRemainedBit > 8)
+            while (srcDataRemainedBit > BitStream.BIT_BYTE_LENGTH)
             {
                 isFFFlag = false;
                 srcDataRemainedBit -= BitStream.BIT_BYTE_LENGTH;
@@ -250,7 +250,7 @@ namespace com.bridenia.util.LosslessJpeg
                     isFFFlag = true;
                 }
             }
-            currenBitPos = BitStream.BIT_BYTE_LENGTH - srcDataRemainedBit;
+            currentBitPos = BitStream.BIT_BYTE_LENGTH - srcDataRemainedBit;
         }
         /// <summary>
         /// 將bitValue_寫入
