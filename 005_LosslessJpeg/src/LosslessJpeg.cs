@@ -20,7 +20,7 @@ namespace com.bridenia.util.LosslessJpeg
 
         public int ImageWidth
         {
-            get { return this.jpegImageWidth * this.numberOfComoponent; }
+            get { return this.jpegImageWidth * this.numberOfComponent; }
         }
         public int BitDepth
         {
@@ -28,7 +28,7 @@ namespace com.bridenia.util.LosslessJpeg
         }
 
         int jpegImageHeight;
-        int numberOfComoponent = 1;
+        int numberOfComponent = 1;
         int predictor;
         int endOfSelectionValue;
         int ah;
@@ -106,10 +106,10 @@ namespace com.bridenia.util.LosslessJpeg
                                 //Component number
                                 //Grayscale: 1
                                 //YCbCr: 3
-                                numberOfComoponent = inArray[tmpPos];
+                                numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
-                                soFComponentDataArray = new SoFComponentData[numberOfComoponent + 1];
-                                for (int i = 0; i < numberOfComoponent; i++)
+                                soFComponentDataArray = new SoFComponentData[numberOfComponent + 1];
+                                for (int i = 0; i < numberOfComponent; i++)
                                 {
                                     int componentKey = inArray[tmpPos];
                                     tmpPos++;
@@ -126,10 +126,10 @@ namespace com.bridenia.util.LosslessJpeg
                                 tmpPos += 2;
                                 sectionLength = ((inArray[tmpPos] << 8) | inArray[tmpPos + 1]);
                                 tmpPos += 2;
-                                numberOfComoponent = inArray[tmpPos];
+                                numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
-                                soSComponentDataArray = new SoSComponentData[numberOfComoponent + 1];
-                                for (int i = 0; i < numberOfComoponent; i++)
+                                soSComponentDataArray = new SoSComponentData[numberOfComponent + 1];
+                                for (int i = 0; i < numberOfComponent; i++)
                                 {
                                     int componentKey = inArray[tmpPos];
                                     tmpPos++;
@@ -160,7 +160,7 @@ namespace com.bridenia.util.LosslessJpeg
                                 imageStartPoint = tmpPos;
 
                                 int productWH = jpegImageHeight * jpegImageWidth;
-                                int totalProduct = productWH * numberOfComoponent;
+                                int totalProduct = productWH * numberOfComponent;
 
                                 outDataArray = new short[totalProduct];
 
@@ -169,32 +169,32 @@ namespace com.bridenia.util.LosslessJpeg
 
                                 BitStream bitInputToValueStream = new BitStream();
                                 bitInputToValueStream.InitReader(tempByte);
-                                int[] xn_1 = new int[numberOfComoponent]; // Last pixel
+                                int[] xn_1 = new int[numberOfComponent]; // Last pixel
                                 int startPo = 0; //Start Point
                                 int lengthPo = 0;
                                 for (int i = 0; i < jpegImageHeight; i++)
                                 {
-                                    startPo = jpegImageWidth * numberOfComoponent * (i);
+                                    startPo = jpegImageWidth * numberOfComponent * (i);
                                     if (i == 0)
                                     {
-                                        for (int j = 0; j < numberOfComoponent; j++)
+                                        for (int j = 0; j < numberOfComponent; j++)
                                         {
                                             xn_1[j] = (1 << (bitDepth - 1));
                                         }
                                     }
                                     else
                                     {
-                                        for (int j = 0; j < numberOfComoponent; j++)
+                                        for (int j = 0; j < numberOfComponent; j++)
                                         {
-                                            xn_1[j] = (outDataArray[startPo - numberOfComoponent * jpegImageWidth + j]);
+                                            xn_1[j] = (outDataArray[startPo - numberOfComponent * jpegImageWidth + j]);
                                         }
                                     }
-                                    lengthPo = startPo + jpegImageWidth * numberOfComoponent;
+                                    lengthPo = startPo + jpegImageWidth * numberOfComponent;
                                     int z = 0;
                                     while (startPo < lengthPo)
                                     {
 
-                                        for (int j = 0; j < numberOfComoponent; j++)
+                                        for (int j = 0; j < numberOfComponent; j++)
                                         {
                                             int bitLength = -1;
                                             int dcIndex = soSComponentDataArray[j + 1].DcTableIndex;
@@ -271,37 +271,36 @@ namespace com.bridenia.util.LosslessJpeg
             BitStream bitOutputToValueStream = new BitStream();
             bitOutputToValueStream.InitWriter(inShortArray_.Length * 2);
 
-            short[] shortArray = inShortArray_;
-            int[] xn_1 = new int[numberOfComoponent]; // lastPixel
+            int[] xn_1 = new int[numberOfComponent]; // lastPixel
 
-            int arrayLength = 0; //Start Point
+            int startPo = 0; //Start Point
 
             for (int i = 0; i < jpegImageHeight; i++)
             {
-                arrayLength = jpegImageWidth * numberOfComoponent * i;
+                startPo = jpegImageWidth * numberOfComponent * i;
                 if (i == 0)
                 {
-                    for (int k = 0; k < numberOfComoponent; k++)
+                    for (int k = 0; k < numberOfComponent; k++)
                     {
                         xn_1[k] = (1 << (bitDepth - 1));
                     }
                 }
                 else
                 {
-                    for (int k = 0; k < numberOfComoponent; k++)
+                    for (int k = 0; k < numberOfComponent; k++)
                     {
-                        xn_1[k] = (shortArray[arrayLength - numberOfComoponent * jpegImageWidth + k]);
+                        xn_1[k] = (inShortArray_[startPo - numberOfComponent * jpegImageWidth + k]);
                     }
                 }
 
                 for (int w = 0; w < jpegImageWidth; w++)
                 {
 
-                    for (int j = 0; j < numberOfComoponent; j++)
+                    for (int j = 0; j < numberOfComponent; j++)
                     {
 
                         int ssss = 0;
-                        int signedDiff = shortArray[arrayLength] - xn_1[j];
+                        int signedDiff = inShortArray_[startPo] - xn_1[j];
 
                         if (signedDiff < 0)
                         {
@@ -318,17 +317,17 @@ namespace com.bridenia.util.LosslessJpeg
 
                         int hListValue = huffmanTree[soSComponentDataArray[j + 1].DcTableIndex].GetValueFromLeafValue(ssss);
 
-                        int getHListToSearchBitLengthKey = 0;
-                        ssssDictionary.TryGetValue(hListValue, out getHListToSearchBitLengthKey);
-                        getHListToSearchBitLengthKey--;
+                        int bitLengthOfLength = 0;
+                        ssssDictionary.TryGetValue(hListValue, out bitLengthOfLength);
+                        bitLengthOfLength--;
 
-                        bitOutputToValueStream.SetBitValue((hListValue & ~(-1 << getHListToSearchBitLengthKey)), getHListToSearchBitLengthKey);
+                        bitOutputToValueStream.SetBitValue((hListValue & ~(-1 << bitLengthOfLength)), bitLengthOfLength);
 
                         //Sign Bit +(~Sign Bit -)
                         bitOutputToValueStream.SetBitValue(signedDiff, ssss);
 
-                        xn_1[j] = shortArray[arrayLength];
-                        arrayLength++;
+                        xn_1[j] = inShortArray_[startPo];
+                        startPo++;
                     }
                 }
 
@@ -402,7 +401,7 @@ namespace com.bridenia.util.LosslessJpeg
                 ssssDictionary.Add(0, 0);
                 for (int i = 0; i < 15; i++)
                 {
-                    for (int j = (int)Math.Pow((double)2, (double)i); j < Math.Pow((double)2, (double)(i + 1)); j++)
+                    for (int j = (int)Math.Pow(2, i); j < Math.Pow(2, i + 1); j++)
                     {
                         ssssDictionary.Add(j, i + 1);
                         ssssDictionary.Add(-1 * j, i + 1);
