@@ -270,7 +270,7 @@ namespace com.bridenia.util
             int byteLengthByType = count * byteLengthInType[type];
             byte[] resultByteArray = new byte[byteLengthByType];
 
-            if (byteLengthByType > 4)
+            if (byteLengthByType > NOT_ADDRESS_COUNT)
             {
                 byte[] value = new byte[4];
                 tagValueDictionary.TryGetValue(tag_, out value);
@@ -336,7 +336,7 @@ namespace com.bridenia.util
             int byteLengthByType = count * byteLengthInType[type];
             byte[] resultByteArray = new byte[byteLengthByType];
 
-            if (byteLengthByType > 4)
+            if (byteLengthByType > NOT_ADDRESS_COUNT)
             {
                 byte[] value = new byte[4];
                 exifTagValueDictionary.TryGetValue(tag_, out value);
@@ -401,7 +401,7 @@ namespace com.bridenia.util
             int byteLengthByType = count * byteLengthInType[type];
             byte[] resultByteArray = new byte[byteLengthByType];
 
-            if (byteLengthByType > 4)
+            if (byteLengthByType > NOT_ADDRESS_COUNT)
             {
                 byte[] value = new byte[4];
                 subIfdTagValueDictionary.TryGetValue(tag_, out value);
