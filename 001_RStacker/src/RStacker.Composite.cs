@@ -52,9 +52,9 @@ namespace com.bridenia.RStacker
                 }
             }
 
-            if ((calculateMode == ImageCalculateMethod.METHOD_MAX) ||
-                (calculateMode == ImageCalculateMethod.METHOD_MIN) ||
-                ((calculateMode == ImageCalculateMethod.METHOD_MEAN) && (srcFileStringList.Count > maxReadOnceModeFileCount) && (!isExecSigmaClip)))
+            if ((calculateMode == CALCULATE_MODE_LIGHTEN) ||
+                (calculateMode == CALCULATE_MODE_DARKEN) ||
+                ((calculateMode == CALCULATE_MODE_AVERAGE) && (srcFileStringList.Count > maxReadOnceModeFileCount) && (!isExecSigmaClip)))
             {
                 // max or min calculate, or mean with many files: read and calculate one by one.
 
@@ -145,7 +145,7 @@ namespace com.bridenia.RStacker
                     rawImageList.Add(rawSrc);
 
                     ulong[] ulongArray = new ulong[pixelCount];
-                    if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                    if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                     {
                         for (int j = 0; j < pixelCount; j++)
                         {
@@ -220,13 +220,13 @@ namespace com.bridenia.RStacker
                             {
                                 switch (calculateMode)
                                 {
-                                    case (int)ImageCalculateMethod.METHOD_MEAN:
+                                    case (int)CALCULATE_MODE_AVERAGE:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             retImageUintArrayS[j] += uintArrayListS[i][j];
                                         }
                                         break;
-                                    case (int)ImageCalculateMethod.METHOD_MAX:
+                                    case (int)CALCULATE_MODE_LIGHTEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] < uintArrayListS[i][j])
@@ -235,7 +235,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case (int)ImageCalculateMethod.METHOD_MIN:
+                                    case (int)CALCULATE_MODE_DARKEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] > uintArrayListS[i][j])
@@ -253,7 +253,7 @@ namespace com.bridenia.RStacker
                         {
                             throw new ApplicationException("Failed to Load File.");
                         }
-                        if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                        if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                         {
                             for (int j = 0; j < pixelCount; j++)
                             {
@@ -309,7 +309,7 @@ namespace com.bridenia.RStacker
                                 uint[] retImageUintArray = rawSrc.Image8bitLeftShiftValueUintArray;
                                 switch ((int)calculateMode)
                                 {
-                                    case ((int)ImageCalculateMethod.METHOD_MAX):
+                                    case ((int)CALCULATE_MODE_LIGHTEN):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] < retImageUintArray[idx])
@@ -318,7 +318,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)ImageCalculateMethod.METHOD_MIN):
+                                    case ((int)CALCULATE_MODE_DARKEN):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] > retImageUintArray[idx])
@@ -327,7 +327,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)ImageCalculateMethod.METHOD_MEAN):
+                                    case ((int)CALCULATE_MODE_AVERAGE):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (isUseDarkS)
@@ -346,7 +346,7 @@ namespace com.bridenia.RStacker
                                 }
                                 Refresh();
                             }
-                            if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                            if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                             {
                                 for (int idx = 0; idx < pixelCount; idx++)
                                 {

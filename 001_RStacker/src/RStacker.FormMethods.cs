@@ -32,22 +32,22 @@ namespace com.bridenia.RStacker {
       labelDarkOutFolder.Text   = outputFolderNameDark;
       switch (compositeModeDark)
       {
-        case average:
+        case CALCULATE_MODE_AVERAGE:
           radioButtonDarkAverage.Checked = true;
           break;
-        case median:
+        case CALCULATE_MODE_MEDIAN:
           radioButtonDarkMedian.Checked = true;
           break;
-        case lighten:
+        case CALCULATE_MODE_LIGHTEN:
           radioButtonDarkLighten.Checked = true;
           break;
-        case darken:
+        case CALCULATE_MODE_DARKEN:
           radioButtonDarkDarken.Checked = true;
           break;
-        case sigmaClip:
+        case CALCULATE_MODE_SIGMA_CLIP:
           radioButtonDarkSigmaClip.Checked = true;
           break;
-        case sigmaMedian:
+        case CALCULATE_MODE_SIGMA_MEDIAN:
           radioButtonDarkSigmaMedian.Checked = true;
           break;
       }
@@ -72,22 +72,22 @@ namespace com.bridenia.RStacker {
       labelDarkFileFlat.Text                              = Path.GetFileName(fileNameStringDarkSubFileFlat);
       switch (compositeModeFlat)
       {
-        case average:
+        case CALCULATE_MODE_AVERAGE:
           radioButtonFlatAverage.Checked = true;
           break;
-        case median:
+        case CALCULATE_MODE_MEDIAN:
           radioButtonFlatMedian.Checked = true;
           break;
-        case lighten:
+        case CALCULATE_MODE_LIGHTEN:
           radioButtonFlatLighten.Checked = true;
           break;
-        case darken:
+        case CALCULATE_MODE_DARKEN:
           radioButtonFlatDarken.Checked = true;
           break;
-        case sigmaClip:
+        case CALCULATE_MODE_SIGMA_CLIP:
           radioButtonFlatSigmaClip.Checked = true;
           break;
-        case sigmaMedian:
+        case CALCULATE_MODE_SIGMA_MEDIAN:
           radioButtonFlatSigmaMedian.Checked = true;
           break;
       }
@@ -213,13 +213,13 @@ namespace com.bridenia.RStacker {
       // Set flat std option
       switch(flatStdMode)
       {
-        case FlatStdModes.average:
+        case FLAT_STD_MODE_AVERAGE:
           radioButtonFlatStdAvg.Checked = true;
           break;
-        case FlatStdModes.percentile:
+        case FLAT_STD_MODE_PERCENTILE:
           radioButtonFlatStdPercentile.Checked = true;
           break;
-        case FlatStdModes.absolute:
+        case FLAT_STD_MODE_ABS:
           radioButtonFlatStdAbs.Checked = true;
           break;
         default:
@@ -254,25 +254,25 @@ namespace com.bridenia.RStacker {
         if (radioButtonFlatSigmaClip.Checked)
         {
           isUseSigmaClipFlat = true;
-          compositeModeFlat = sigmaClip;
+          compositeModeFlat = CALCULATE_MODE_SIGMA_CLIP;
         }
         else
-          compositeModeFlat = average;
+          compositeModeFlat = CALCULATE_MODE_AVERAGE;
       }
       else if (radioButtonFlatMedian.Checked || radioButtonFlatSigmaMedian.Checked)
       {
         if (radioButtonFlatSigmaMedian.Checked)
         {
           isUseSigmaClipFlat = true;
-          compositeModeFlat = sigmaMedian;
+          compositeModeFlat = CALCULATE_MODE_SIGMA_MEDIAN;
         }
         else
-          compositeModeFlat = median;
+          compositeModeFlat = CALCULATE_MODE_MEDIAN;
       }
       else if (radioButtonFlatLighten.Checked)
-        compositeModeFlat = lighten;
+        compositeModeFlat = CALCULATE_MODE_LIGHTEN;
       else
-        compositeModeFlat = darken;
+        compositeModeFlat = CALCULATE_MODE_DARKEN;
 
       //Dark
       isUseSigmaClipDark = false;
@@ -281,25 +281,25 @@ namespace com.bridenia.RStacker {
         if (radioButtonDarkSigmaClip.Checked)
         {
           isUseSigmaClipDark = true;
-          compositeModeDark = sigmaClip;
+          compositeModeDark = CALCULATE_MODE_SIGMA_CLIP;
         }
         else
-          compositeModeDark = average;
+          compositeModeDark = CALCULATE_MODE_AVERAGE;
       }
       else if (radioButtonDarkMedian.Checked || radioButtonDarkSigmaMedian.Checked)
       {
         if (radioButtonDarkSigmaMedian.Checked)
         {
           isUseSigmaClipDark = true;
-          compositeModeDark = sigmaMedian;
+          compositeModeDark = CALCULATE_MODE_SIGMA_MEDIAN;
         }
         else
-          compositeModeDark = median;
+          compositeModeDark = CALCULATE_MODE_MEDIAN;
       }
       else if (radioButtonDarkLighten.Checked)
-        compositeModeDark = lighten;
+        compositeModeDark = CALCULATE_MODE_LIGHTEN;
       else
-        compositeModeDark = darken;
+        compositeModeDark = CALCULATE_MODE_DARKEN;
 
       if (radioButtonFlatDirectInput.Checked)
         outputFileModeFlat                    = 0;
@@ -364,32 +364,32 @@ namespace com.bridenia.RStacker {
       isUseSigmaClipDark = false;
       if (radioButtonDarkAverage.Checked || radioButtonDarkSigmaClip.Checked)
       {
-        compositeModeDark = average;
+        compositeModeDark = CALCULATE_MODE_AVERAGE;
         calculateMode = compositeModeDark;
         if (radioButtonDarkSigmaClip.Checked)
         {
-          compositeModeDark = sigmaClip;
+          compositeModeDark = CALCULATE_MODE_SIGMA_CLIP;
           isUseSigmaClipDark = true;
         }
       }
       else if (radioButtonDarkMedian.Checked || radioButtonDarkSigmaMedian.Checked)
       {
-        compositeModeDark = median;
+        compositeModeDark = CALCULATE_MODE_MEDIAN;
         calculateMode = compositeModeDark;
         if (radioButtonDarkSigmaMedian.Checked)
         {
-          compositeModeDark = sigmaMedian;
+          compositeModeDark = CALCULATE_MODE_SIGMA_MEDIAN;
           isUseSigmaClipDark = true;
         }
       }
       else if (radioButtonDarkLighten.Checked)
       {
-        compositeModeDark = lighten;
+        compositeModeDark = CALCULATE_MODE_LIGHTEN;
         calculateMode = compositeModeDark;
       }
       else
       {
-        compositeModeDark = darken;
+        compositeModeDark = CALCULATE_MODE_DARKEN;
         calculateMode = compositeModeDark;
       }
 
@@ -511,32 +511,32 @@ namespace com.bridenia.RStacker {
       isUseSigmaClipFlat = false;
       if (radioButtonFlatAverage.Checked || radioButtonFlatSigmaClip.Checked)
       {
-        compositeModeFlat = average;
+        compositeModeFlat = CALCULATE_MODE_AVERAGE;
         calculateMode = compositeModeFlat;
         if (radioButtonFlatSigmaClip.Checked)
         {
-          compositeModeFlat = sigmaClip;
+          compositeModeFlat = CALCULATE_MODE_SIGMA_CLIP;
           isUseSigmaClipFlat = true;
         }
       }
       else if (radioButtonFlatMedian.Checked || radioButtonFlatSigmaMedian.Checked)
       {
-        compositeModeFlat = median;
+        compositeModeFlat = CALCULATE_MODE_MEDIAN;
         calculateMode = compositeModeFlat;
         if (radioButtonFlatSigmaMedian.Checked)
         {
-          compositeModeFlat = sigmaMedian;
+          compositeModeFlat = CALCULATE_MODE_SIGMA_MEDIAN;
           isUseSigmaClipFlat = true;
         }
       }
       else if (radioButtonFlatLighten.Checked)
       {
-        compositeModeFlat = lighten;
+        compositeModeFlat = CALCULATE_MODE_LIGHTEN;
         calculateMode = compositeModeFlat;
       }
       else
       {
-        compositeModeFlat = darken;
+        compositeModeFlat = CALCULATE_MODE_DARKEN;
         calculateMode = compositeModeFlat;
       }
 

@@ -62,28 +62,6 @@ namespace com.bridenia.RStacker
         private string[] langArray = { "en", "ja" };
         private string appFullName = APP_NAME + " " + VERSION_STRING;
 
-        // Other names of the calculate modes
-        private const int average = CALCULATE_MODE_AVERAGE;
-        private const int median = CALCULATE_MODE_MEDIAN;
-        private const int lighten = CALCULATE_MODE_LIGHTEN;
-        private const int darken = CALCULATE_MODE_DARKEN;
-        private const int sigmaClip = CALCULATE_MODE_SIGMA_CLIP;
-        private const int sigmaMedian = CALCULATE_MODE_SIGMA_MEDIAN;
-
-        private static class ImageCalculateMethod
-        {
-            public const int METHOD_MEAN = CALCULATE_MODE_AVERAGE;
-            public const int METHOD_MAX = CALCULATE_MODE_LIGHTEN;
-            public const int METHOD_MIN = CALCULATE_MODE_DARKEN;
-        }
-
-        private static class FlatStdModes
-        {
-            public const int average = FLAT_STD_MODE_AVERAGE;
-            public const int percentile = FLAT_STD_MODE_PERCENTILE;
-            public const int absolute = FLAT_STD_MODE_ABS;
-        }
-
         private static ILog ConfigureLogger()
         {
             XmlConfigurator.Configure(new FileInfo(typeof(RStacker).Assembly.Location + ".config"));
