@@ -101,7 +101,7 @@ namespace com.bridenia.RStacker
                         {
                             logger.Error("Failed to Load File:" + srcFileStringList[0]);
                         }
-                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[0] + " : (" + errorMsgDicitonary[ret1] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[0] + " : (" + errorMsgDictionary[ret1] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         throw new ApplicationException("Failed to Load File.");
                     }
                     else
@@ -280,7 +280,7 @@ namespace com.bridenia.RStacker
                                     {
                                         logger.Error("Failed to Load File:" + srcFileStringList[g]);
                                     }
-                                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[g] + " : (" + errorMsgDicitonary[ret2] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[g] + " : (" + errorMsgDictionary[ret2] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     throw new ApplicationException("Failed to Load File.");
                                 }
                                 else
@@ -411,7 +411,7 @@ namespace com.bridenia.RStacker
                             {
                                 logger.Error("Failed to Load File:" + srcFileStringList[i]);
                             }
-                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[i] + " : (" + errorMsgDicitonary[ret] + ")", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[i] + " : (" + errorMsgDictionary[ret] + ")", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }
                         else
@@ -461,7 +461,7 @@ namespace com.bridenia.RStacker
                             {
                                 logger.Error("Failed to Load File : " + darkFileName);
                             }
-                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + darkFileName + " : (" + errorMsgDicitonary[ret] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + darkFileName + " : (" + errorMsgDictionary[ret] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }
                         else

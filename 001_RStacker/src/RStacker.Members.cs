@@ -25,7 +25,7 @@ namespace com.bridenia.RStacker
         private static float sigmaClipFactor = 2.0f;
 
         // Message of each load error code
-        private static Dictionary<int, string> errorMsgDicitonary = new Dictionary<int, string>()
+        private static Dictionary<int, string> errorMsgDictionary = new Dictionary<int, string>()
         {
             { LOAD_SUCCESS, "Success" },
             { LOAD_ERROR_FILE_NOT_FOUND, "File not found" },

@@ -94,7 +94,7 @@ namespace com.bridenia.RStacker
                         }
                         MessageBox.Show(
                             ResourceRStacker.MsgFailedToLoadFile + darkFileName 
-                            + " : (" + errorMsgDicitonary[ret] + ")",
+                            + " : (" + errorMsgDictionary[ret] + ")",
                             "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         throw new ApplicationException("Failed to Load File.");
                     }
@@ -194,7 +194,7 @@ namespace com.bridenia.RStacker
                             }
                             MessageBox.Show(
                                 ResourceRStacker.MsgFailedToLoadFile + fileNameStringFlatGFileApply 
-                                + " : (" + errorMsgDicitonary[ret] + ")", 
+                                + " : (" + errorMsgDictionary[ret] + ")", 
                                 "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }
@@ -237,7 +237,7 @@ namespace com.bridenia.RStacker
                             }
                             MessageBox.Show(
                                 ResourceRStacker.MsgFailedToLoadFile + fileNameStringFlatBFileApply
-                                + " : (" + errorMsgDicitonary[ret] + ")", 
+                                + " : (" + errorMsgDictionary[ret] + ")", 
                                 "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }

@@ -328,7 +328,7 @@ namespace com.bridenia.RStacker
                 {
                     logger.Error("Failed to Load File:" + srcFileArray_[0]);
                 }
-                MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[0] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[0] + " : (" + errorMsgDictionary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 isLoadFailedS = true;
                 return;
             }
@@ -374,7 +374,7 @@ namespace com.bridenia.RStacker
                         {
                             logger.Error("Failed to Load File:" + srcFileArray_[fileIndex_]);
                         }
-                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[fileIndex_] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileArray_[fileIndex_] + " : (" + errorMsgDictionary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         isLoadFailedS = true;
                         return;
                     }
@@ -484,7 +484,7 @@ namespace com.bridenia.RStacker
                     {
                         logger.Error("Failed to Load File:" + srcRawFileNameArray_[fileIndex_]);
                     }
-                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcRawFileNameArray_[fileIndex_] + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcRawFileNameArray_[fileIndex_] + " : (" + errorMsgDictionary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     continue;
                 }
                 int srcImageWidthTmp_ = srcImage_.ImageWidth;
@@ -1021,7 +1021,7 @@ namespace com.bridenia.RStacker
                 int retVal_ = dngImage_.Load(fileName);
                 if (retVal_ != 0)
                 {
-                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + fileName + " : (" + errorMsgDicitonary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + fileName + " : (" + errorMsgDictionary[retVal_] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 ActiveArea aa_ = new ActiveArea();
