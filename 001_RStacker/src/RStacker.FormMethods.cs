@@ -592,13 +592,13 @@ namespace com.bridenia.RStacker {
         else
           outDestFolderName = labelFlatOutFolder.Text;
 
-        string flatFileNameWipoExt = outDestFolderName + pathSeparator + ValidFileName(textBoxFlatPrefix.Text) + srcBaseNameWithoutExt + outputOptionString.ToString();
+        string flatFileNameWithoutExt = outDestFolderName + pathSeparator + ValidFileName(textBoxFlatPrefix.Text) + srcBaseNameWithoutExt + outputOptionString.ToString();
 
         if (checkBoxIsSplitColor.Checked)
         {
-          outputFileName[0] = flatFileNameWipoExt + "_R" + srcExt;
-          outputFileName[1] = flatFileNameWipoExt + "_G" + srcExt;
-          outputFileName[2] = flatFileNameWipoExt + "_B" + srcExt;
+          outputFileName[0] = flatFileNameWithoutExt + "_R" + srcExt;
+          outputFileName[1] = flatFileNameWithoutExt + "_G" + srcExt;
+          outputFileName[2] = flatFileNameWithoutExt + "_B" + srcExt;
           if (File.Exists(outputFileName[0]) || File.Exists(outputFileName[1]) || File.Exists(outputFileName[2]))
           {
             MessageBox.Show(ResourceRStacker.MsgAlreadySameFile, ResourceRStacker.CaptionWarning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -607,7 +607,7 @@ namespace com.bridenia.RStacker {
         }
         else
         { 
-          outputFileName[0] = flatFileNameWipoExt + srcExt;
+          outputFileName[0] = flatFileNameWithoutExt + srcExt;
           if (File.Exists(outputFileName[0]))
           {
             MessageBox.Show(ResourceRStacker.MsgAlreadySameFile, ResourceRStacker.CaptionWarning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
