@@ -12,7 +12,7 @@ namespace com.bridenia.RStacker
 {
     public partial class RStacker : Form, IHost
     {
-        private string pathSeparator = @"\";   //0.6.3 Settings Path
+        private string pathSeparator = PATH_SEPARATOR_WINDOWS;   //0.6.3 Settings Path
         private readonly String clrVersionRuntime = System.Runtime.InteropServices.RuntimeEnvironment.GetSystemVersion();
 
         //RawImage object for file info
@@ -94,7 +94,7 @@ namespace com.bridenia.RStacker
             {
                     case PlatformID.Unix:
                     case PlatformID.MacOSX:
-                         pathSeparator = @"/";
+                         pathSeparator = PATH_SEPARATOR_UNIX;
                          activeAreaLibraryPath = 	
                         System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + pathSeparator + "bridenia.com" + pathSeparator + APP_NAME;
                         activeAreaLibraryFile =
@@ -108,7 +108,7 @@ namespace com.bridenia.RStacker
                     case PlatformID.Win32Windows:
                     case PlatformID.WinCE:
                     default:
-                         pathSeparator = @"\";
+                         pathSeparator = PATH_SEPARATOR_WINDOWS;
                          activeAreaLibraryPath =
                                         System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + pathSeparator + "bridenia.com" + pathSeparator + APP_NAME;
                         activeAreaLibraryFile =

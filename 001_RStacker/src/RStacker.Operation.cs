@@ -287,12 +287,12 @@ namespace com.bridenia.RStacker
                     INormalization normalization;
                     switch (flatStdMode)
                     {
-                        case 0: normalization = new Normalization.NormalizationAverage();
+                        case FLAT_STD_MODE_AVERAGE: normalization = new Normalization.NormalizationAverage();
                             break;
-                        case 1: normalization = new Normalization.NormalizationPercentile();
+                        case FLAT_STD_MODE_PERCENTILE: normalization = new Normalization.NormalizationPercentile();
                             normalizationConstant = flatStdPercentile;
                             break;
-                        case 2: normalization = new Normalization.NormalizationAbs();
+                        case FLAT_STD_MODE_ABS: normalization = new Normalization.NormalizationAbs();
                             normalizationConstant = flatStdAbs;
                             break;
                         default: normalization = new Normalization.NormalizationAverage();
