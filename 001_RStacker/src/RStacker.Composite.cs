@@ -52,9 +52,9 @@ namespace com.bridenia.RStacker
                 }
             }
 
-            if ((calculateMode == ImageCalculateMethod.METHOD_MAX) ||
-                (calculateMode == ImageCalculateMethod.METHOD_MIN) ||
-                ((calculateMode == ImageCalculateMethod.METHOD_MEAN) && (srcFileStringList.Count > maxReadOnceModeFileCount) && (!isExecSigmaClip)))
+            if ((calculateMode == CALCULATE_MODE_LIGHTEN) ||
+                (calculateMode == CALCULATE_MODE_DARKEN) ||
+                ((calculateMode == CALCULATE_MODE_AVERAGE) && (srcFileStringList.Count > maxReadOnceModeFileCount) && (!isExecSigmaClip)))
             {
                 // max or min calculate, or mean with many files: read and calculate one by one.
 
@@ -101,7 +101,7 @@ namespace com.bridenia.RStacker
                         {
                             logger.Error("Failed to Load File:" + srcFileStringList[0]);
                         }
-                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[0] + " : (" + errorMsgDicitonary[ret1] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[0] + " : (" + errorMsgDictionary[ret1] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         throw new ApplicationException("Failed to Load File.");
                     }
                     else
@@ -145,7 +145,7 @@ namespace com.bridenia.RStacker
                     rawImageList.Add(rawSrc);
 
                     ulong[] ulongArray = new ulong[pixelCount];
-                    if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                    if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                     {
                         for (int j = 0; j < pixelCount; j++)
                         {
@@ -220,13 +220,13 @@ namespace com.bridenia.RStacker
                             {
                                 switch (calculateMode)
                                 {
-                                    case (int)ImageCalculateMethod.METHOD_MEAN:
+                                    case (int)CALCULATE_MODE_AVERAGE:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             retImageUintArrayS[j] += uintArrayListS[i][j];
                                         }
                                         break;
-                                    case (int)ImageCalculateMethod.METHOD_MAX:
+                                    case (int)CALCULATE_MODE_LIGHTEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] < uintArrayListS[i][j])
@@ -235,7 +235,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case (int)ImageCalculateMethod.METHOD_MIN:
+                                    case (int)CALCULATE_MODE_DARKEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] > uintArrayListS[i][j])
@@ -253,7 +253,7 @@ namespace com.bridenia.RStacker
                         {
                             throw new ApplicationException("Failed to Load File.");
                         }
-                        if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                        if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                         {
                             for (int j = 0; j < pixelCount; j++)
                             {
@@ -280,7 +280,7 @@ namespace com.bridenia.RStacker
                                     {
                                         logger.Error("Failed to Load File:" + srcFileStringList[g]);
                                     }
-                                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[g] + " : (" + errorMsgDicitonary[ret2] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                    MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[g] + " : (" + errorMsgDictionary[ret2] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                                     throw new ApplicationException("Failed to Load File.");
                                 }
                                 else
@@ -309,7 +309,7 @@ namespace com.bridenia.RStacker
                                 uint[] retImageUintArray = rawSrc.Image8bitLeftShiftValueUintArray;
                                 switch (calculateMode)
                                 {
-                                    case ((int)ImageCalculateMethod.METHOD_MAX):
+                                    case ((int)CALCULATE_MODE_LIGHTEN):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] < retImageUintArray[idx])
@@ -318,7 +318,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)ImageCalculateMethod.METHOD_MIN):
+                                    case ((int)CALCULATE_MODE_DARKEN):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] > retImageUintArray[idx])
@@ -327,7 +327,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)ImageCalculateMethod.METHOD_MEAN):
+                                    case ((int)CALCULATE_MODE_AVERAGE):
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (isUseDarkS)
@@ -346,7 +346,7 @@ namespace com.bridenia.RStacker
                                 }
                                 Refresh();
                             }
-                            if (calculateMode == (int)ImageCalculateMethod.METHOD_MEAN)
+                            if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
                             {
                                 for (int idx = 0; idx < pixelCount; idx++)
                                 {
@@ -411,7 +411,7 @@ namespace com.bridenia.RStacker
                             {
                                 logger.Error("Failed to Load File:" + srcFileStringList[i]);
                             }
-                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[i] + " : (" + errorMsgDicitonary[ret] + ")", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + srcFileStringList[i] + " : (" + errorMsgDictionary[ret] + ")", "ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }
                         else
@@ -461,7 +461,7 @@ namespace com.bridenia.RStacker
                             {
                                 logger.Error("Failed to Load File : " + darkFileName);
                             }
-                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + darkFileName + " : (" + errorMsgDicitonary[ret] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(ResourceRStacker.MsgFailedToLoadFile + darkFileName + " : (" + errorMsgDictionary[ret] + ")", ResourceRStacker.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                             throw new ApplicationException("Failed to Load File.");
                         }
                         else
