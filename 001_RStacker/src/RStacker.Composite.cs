@@ -145,7 +145,7 @@ namespace com.bridenia.RStacker
                     rawImageList.Add(rawSrc);
 
                     ulong[] ulongArray = new ulong[pixelCount];
-                    if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
+                    if (calculateMode == CALCULATE_MODE_AVERAGE)
                     {
                         for (int j = 0; j < pixelCount; j++)
                         {
@@ -220,13 +220,13 @@ namespace com.bridenia.RStacker
                             {
                                 switch (calculateMode)
                                 {
-                                    case (int)CALCULATE_MODE_AVERAGE:
+                                    case CALCULATE_MODE_AVERAGE:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             retImageUintArrayS[j] += uintArrayListS[i][j];
                                         }
                                         break;
-                                    case (int)CALCULATE_MODE_LIGHTEN:
+                                    case CALCULATE_MODE_LIGHTEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] < uintArrayListS[i][j])
@@ -235,7 +235,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case (int)CALCULATE_MODE_DARKEN:
+                                    case CALCULATE_MODE_DARKEN:
                                         for (int j = 0; j < pixelCount; j++)
                                         {
                                             if (retImageUintArrayS[j] > uintArrayListS[i][j])
@@ -253,7 +253,7 @@ namespace com.bridenia.RStacker
                         {
                             throw new ApplicationException("Failed to Load File.");
                         }
-                        if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
+                        if (calculateMode == CALCULATE_MODE_AVERAGE)
                         {
                             for (int j = 0; j < pixelCount; j++)
                             {
@@ -309,7 +309,7 @@ namespace com.bridenia.RStacker
                                 uint[] retImageUintArray = rawSrc.Image8bitLeftShiftValueUintArray;
                                 switch (calculateMode)
                                 {
-                                    case ((int)CALCULATE_MODE_LIGHTEN):
+                                    case CALCULATE_MODE_LIGHTEN:
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] < retImageUintArray[idx])
@@ -318,7 +318,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)CALCULATE_MODE_DARKEN):
+                                    case CALCULATE_MODE_DARKEN:
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (retImageUintArrayS[idx] > retImageUintArray[idx])
@@ -327,7 +327,7 @@ namespace com.bridenia.RStacker
                                             }
                                         }
                                         break;
-                                    case ((int)CALCULATE_MODE_AVERAGE):
+                                    case CALCULATE_MODE_AVERAGE:
                                         for (int idx = 0; idx < pixelCount; idx++)
                                         {
                                             if (isUseDarkS)
@@ -346,7 +346,7 @@ namespace com.bridenia.RStacker
                                 }
                                 Refresh();
                             }
-                            if (calculateMode == (int)CALCULATE_MODE_AVERAGE)
+                            if (calculateMode == CALCULATE_MODE_AVERAGE)
                             {
                                 for (int idx = 0; idx < pixelCount; idx++)
                                 {

@@ -86,7 +86,7 @@ namespace com.bridenia.RStacker
                 {
                     ret = darkRawImageS.Load(darkFileName);//for MT
 
-                    if (ret != 0)
+                    if (ret != LOAD_SUCCESS)
                     {
                         if (isLoggingEnable)
                         {
@@ -121,7 +121,7 @@ namespace com.bridenia.RStacker
                 if (isFlatFieldingApply)
                 {
                     ret = fFlatRawImage.Load(fileNameStringFlatFileApply);
-                    if (ret != 0)
+                    if (ret != LOAD_SUCCESS)
                     {
                         if (isLoggingEnable)
                         {
@@ -186,7 +186,7 @@ namespace com.bridenia.RStacker
                         fFlatGRawImage.Initialize(this, isUseRegisteredActiveArea);
                         ret = fFlatGRawImage.Load(fileNameStringFlatGFileApply);
 
-                        if (ret != 0)
+                        if (ret != LOAD_SUCCESS)
                         {
                             if (isLoggingEnable)
                             {
@@ -229,7 +229,7 @@ namespace com.bridenia.RStacker
                         IRawImage fFlatBRawImage = RawImageFactory.CreateRawImage(fileNameStringFlatBFileApply);
                         fFlatBRawImage.Initialize(this, isUseRegisteredActiveArea);
                         ret = fFlatBRawImage.Load(fileNameStringFlatBFileApply);
-                        if (ret != 0)
+                        if (ret != LOAD_SUCCESS)
                         {
                             if (isLoggingEnable)
                             {
