@@ -64,7 +64,7 @@ namespace com.bridenia.DNGConverterLauncher
             this.fdngc = parent;
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(Settings.Default.LanguageString, true);
             InitializeComponent();
-            labelAppName.Text = labelAppName.Text + "1.1.3.0";
+            labelAppName.Text = labelAppName.Text + FormDNGCLauncher.VERSION_STRING;
             // Additional information list
             addInfoStrArray[ADDITIONAL_INFO_SRC_FILENAME] = "SrcFileName";
             addInfoStrArray[ADDITIONAL_INFO_CURRENT_DATETIME] = "CurrentDateTime";
@@ -74,12 +74,12 @@ namespace com.bridenia.DNGConverterLauncher
             addInfoStrArray[ADDITIONAL_INFO_ORG_DATETIME] = "OrgDateTime";
             // Set variables and objects
             addInfointList = fdngc.AddInfoIntList;
-            noAddListIntList.Add(0);
-            noAddListIntList.Add(1);
-            noAddListIntList.Add(2);
-            noAddListIntList.Add(3);
-            noAddListIntList.Add(4);
-            noAddListIntList.Add(5);
+            noAddListIntList.Add(ADDITIONAL_INFO_SRC_FILENAME);
+            noAddListIntList.Add(ADDITIONAL_INFO_CURRENT_DATETIME);
+            noAddListIntList.Add(ADDITIONAL_INFO_ISO);
+            noAddListIntList.Add(ADDITIONAL_INFO_EXPOSURE_TIME);
+            noAddListIntList.Add(ADDITIONAL_INFO_FNUMBER);
+            noAddListIntList.Add(ADDITIONAL_INFO_ORG_DATETIME);
             // Set Additional information
             for (int i = 0; i < addInfointList.Count; i++)
             {

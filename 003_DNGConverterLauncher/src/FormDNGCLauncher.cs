@@ -41,7 +41,7 @@ namespace com.bridenia.DNGConverterLauncher
         private bool isUseFixedPointValueInExpTime = false;
         private bool isUseCompression = false;
         private bool isUseLinear = false;
-        private int jpegThumbnail = 1;
+        private int jpegThumbnail = JPEG_THUMBNAIL_OPTION_MEDIUM;
         private static int logLevel = 1;
         private string[] jpegOptionString = new string[] { " -p0", " -p1", " -p2" };
         private string[] dngVersionString = new string[] { " -dng1.3" };
@@ -79,7 +79,7 @@ namespace com.bridenia.DNGConverterLauncher
             this.InitializeComponent();
             if (isLoggingEnable)
             {
-                logger.Info("Starting DNG Converter Launcher 1.1.3.0");
+                logger.Info("Starting DNG Converter Launcher " + VERSION_STRING);
                 logger.Info(Thread.CurrentThread.CurrentUICulture.ToString());
             }
             if (!Properties.Settings.Default.IsUpdatedDone)
@@ -95,12 +95,12 @@ namespace com.bridenia.DNGConverterLauncher
                 LoadConfig();
             }
             ChangeLogLevel(logLevel);
-            this.addInfoStrArray[0] = "SrcFileName";
-            this.addInfoStrArray[1] = "CurrentDateTime";
-            this.addInfoStrArray[2] = "ISO";
-            this.addInfoStrArray[3] = "Exp";
-            this.addInfoStrArray[4] = "FNumber";
-            this.addInfoStrArray[5] = "OrgDateTime";
+            this.addInfoStrArray[ADDITIONAL_INFO_SRC_FILENAME] = "SrcFileName";
+            this.addInfoStrArray[ADDITIONAL_INFO_CURRENT_DATETIME] = "CurrentDateTime";
+            this.addInfoStrArray[ADDITIONAL_INFO_ISO] = "ISO";
+            this.addInfoStrArray[ADDITIONAL_INFO_EXPOSURE_TIME] = "Exp";
+            this.addInfoStrArray[ADDITIONAL_INFO_FNUMBER] = "FNumber";
+            this.addInfoStrArray[ADDITIONAL_INFO_ORG_DATETIME] = "OrgDateTime";
             if (File.Exists(this.dngcPathName) && !(this.dngcPathName == ""))
             {
                 this.isExecutable = true;
@@ -201,14 +201,14 @@ namespace com.bridenia.DNGConverterLauncher
                 {
                     if (i != 0)
                     {
-                        builder.Append("_");
+                        builder.Append(PARAMETER_SEPARATOR);
                     }
                     builder.Append("[" + this.addInfoStrArray[this.addInfoIntList[i]] + "]");
                 }
             }
             else
             {
-                builder.Append("[" + this.addInfoStrArray[0] + "]");
+                builder.Append("[" + this.addInfoStrArray[ADDITIONAL_INFO_SRC_FILENAME] + "]");
             }
             builder.Append(".dng");
             this.labelFormat.Text = builder.ToString();
@@ -369,27 +369,27 @@ namespace com.bridenia.DNGConverterLauncher
                         }
                         DngExif exif = new DngExif(workingPath + Path.DirectorySeparatorChar + tempName);
                         string[] addStrArray = new string[6];
-                        addStrArray[0] = origFileName;
-                        addStrArray[1] = nowDateTimeStr;
+                        addStrArray[ADDITIONAL_INFO_SRC_FILENAME] = origFileName;
+                        addStrArray[ADDITIONAL_INFO_CURRENT_DATETIME] = nowDateTimeStr;
 
-                        addStrArray[2] = "ISO" + exif.IsoSpeed.ToString();
+                        addStrArray[ADDITIONAL_INFO_ISO] = "ISO" + exif.IsoSpeed.ToString();
                         int exposureNumerator = exif.ExposureTime[0];
                         int exposureDenominator = exif.ExposureTime[1];
                         if (this.isUseFixedPointValueInExpTime)
                         {
                             float exposureSeconds = exposureNumerator / ((float)exposureDenominator);
-                            addStrArray[3] = "exp" + exposureSeconds.ToString("F4").Replace(".", "-") + "sec";
+                            addStrArray[ADDITIONAL_INFO_EXPOSURE_TIME] = "exp" + exposureSeconds.ToString("F4").Replace(".", ALTER_PERIOD) + "sec";
                         }
                         else if (exposureDenominator == 1)
                         {
-                            addStrArray[3] = "exp" + exposureNumerator + "sec";
+                            addStrArray[ADDITIONAL_INFO_EXPOSURE_TIME] = "exp" + exposureNumerator + "sec";
                         }
                         else
                         {
-                            addStrArray[3] = "exp" + exposureNumerator + "-" + exposureDenominator + "sec";
+                            addStrArray[ADDITIONAL_INFO_EXPOSURE_TIME] = "exp" + exposureNumerator + "-" + exposureDenominator + "sec";
                         }
-                        addStrArray[4] = "F" + exif.FNumber.ToString().Replace(".", "-");
-                        addStrArray[5] = "org" + exif.CreateDateTime.Replace(":", "").Replace(" ", "_");
+                        addStrArray[ADDITIONAL_INFO_FNUMBER] = "F" + exif.FNumber.ToString().Replace(".", ALTER_PERIOD);
+                        addStrArray[ADDITIONAL_INFO_ORG_DATETIME] = "org" + exif.CreateDateTime.Replace(":", "").Replace(" ", "_");
                         StringBuilder builder = new StringBuilder();
                         builder.Append(workingPath + Path.DirectorySeparatorChar + this.prefixString);
                         if (this.addInfoIntList.Count > 0)
@@ -398,7 +398,7 @@ namespace com.bridenia.DNGConverterLauncher
                             {
                                 if (j != 0)
                                 {
-                                    builder.Append("_");
+                                    builder.Append(PARAMETER_SEPARATOR);
                                 }
                                 builder.Append(addStrArray[this.addInfoIntList[j]]);
                             }
