@@ -26,7 +26,7 @@ namespace com.bridenia.DNGConverterLauncher
 
         private string[] addInfoStrArray = new string[6];
 
-        private List<int> addInfointList = new List<int>();
+        private List<int> addInfoIntList = new List<int>();
         private List<int> noAddListIntList = new List<int>();
         private IContainer components;
         private Button buttonOK;
@@ -73,7 +73,7 @@ namespace com.bridenia.DNGConverterLauncher
             addInfoStrArray[ADDITIONAL_INFO_FNUMBER] = "FNumber";
             addInfoStrArray[ADDITIONAL_INFO_ORG_DATETIME] = "OrgDateTime";
             // Set variables and objects
-            addInfointList = fdngc.AddInfoIntList;
+            addInfoIntList = fdngc.AddInfoIntList;
             noAddListIntList.Add(ADDITIONAL_INFO_SRC_FILENAME);
             noAddListIntList.Add(ADDITIONAL_INFO_CURRENT_DATETIME);
             noAddListIntList.Add(ADDITIONAL_INFO_ISO);
@@ -81,10 +81,10 @@ namespace com.bridenia.DNGConverterLauncher
             noAddListIntList.Add(ADDITIONAL_INFO_FNUMBER);
             noAddListIntList.Add(ADDITIONAL_INFO_ORG_DATETIME);
             // Set Additional information
-            for (int i = 0; i < addInfointList.Count; i++)
+            for (int i = 0; i < addInfoIntList.Count; i++)
             {
-                listBoxApply.Items.Add(addInfoStrArray[addInfointList[i]]);
-                noAddListIntList.Remove(addInfointList[i]);
+                listBoxApply.Items.Add(addInfoStrArray[addInfoIntList[i]]);
+                noAddListIntList.Remove(addInfoIntList[i]);
             }
             for (int i = 0; i < noAddListIntList.Count; i++)
             {
@@ -123,7 +123,7 @@ namespace com.bridenia.DNGConverterLauncher
         #region EventHandling
         private void ButtonOK_Click(object sender, EventArgs e)
         {
-            fdngc.AddInfoIntList = addInfointList;
+            fdngc.AddInfoIntList = addInfoIntList;
             fdngc.IsUseFixedPointValueInExpTime = checkBoxIsUseFixedPointValueInExpTime.Checked;
             // Compress Image Check Box
             fdngc.IsUseCompression = checkBoxIsUseCompress.Checked;
@@ -165,7 +165,7 @@ namespace com.bridenia.DNGConverterLauncher
                 listBoxNotApply.Items.RemoveAt(i);
                 noAddListIntList.RemoveAt(i);
                 listBoxApply.Items.Add(addInfoStrArray[intVal]);
-                addInfointList.Add(intVal);
+                addInfoIntList.Add(intVal);
             }
         }
 
@@ -174,11 +174,11 @@ namespace com.bridenia.DNGConverterLauncher
             int j = listBoxApply.SelectedIndex;
             if (j >= 0)
             {
-                int intVal = addInfointList[j];
+                int intVal = addInfoIntList[j];
                 if (intVal != ADDITIONAL_INFO_SRC_FILENAME)
                 {
                     listBoxApply.Items.RemoveAt(j);
-                    addInfointList.RemoveAt(j);
+                    addInfoIntList.RemoveAt(j);
                     listBoxNotApply.Items.Add(addInfoStrArray[intVal]);
                     noAddListIntList.Add(intVal);
                 }
@@ -195,11 +195,11 @@ namespace com.bridenia.DNGConverterLauncher
             int j = listBoxApply.SelectedIndex;
             if (j >= 1)
             {
-                int intVal = addInfointList[j];
+                int intVal = addInfoIntList[j];
                 listBoxApply.Items.RemoveAt(j);
                 listBoxApply.Items.Insert(j - 1, addInfoStrArray[intVal]);
-                addInfointList.RemoveAt(j);
-                addInfointList.Insert(j - 1, intVal);
+                addInfoIntList.RemoveAt(j);
+                addInfoIntList.Insert(j - 1, intVal);
                 listBoxApply.SelectedIndex = j - 1;
             }
         }
@@ -209,11 +209,11 @@ namespace com.bridenia.DNGConverterLauncher
             int j = listBoxApply.SelectedIndex;
             if (j >= 0 && j < listBoxApply.Items.Count - 1)
             {
-                int intVal = addInfointList[j];
+                int intVal = addInfoIntList[j];
                 listBoxApply.Items.RemoveAt(j);
                 listBoxApply.Items.Insert(j + 1, addInfoStrArray[intVal]);
-                addInfointList.RemoveAt(j);
-                addInfointList.Insert(j + 1, intVal);
+                addInfoIntList.RemoveAt(j);
+                addInfoIntList.Insert(j + 1, intVal);
                 listBoxApply.SelectedIndex = j + 1;
             }
         }
