@@ -261,7 +261,7 @@ namespace com.bridenia.RStacker.RawImage
             fileName = filePath;
             if ("" == fileName)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "File name is not set.");
+                if (isLoggingEnable) host.Logging(Loglevel.ERROR, "File name is not set.");
                 return LOAD_ERROR_FILE_NOT_FOUND;
             }
 
@@ -271,22 +271,22 @@ namespace com.bridenia.RStacker.RawImage
                 switch (result)
                 {
                     case LOAD_ERROR_FILE_NOT_FOUND:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (File not found)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (File not found)");
                         return LOAD_ERROR_FILE_NOT_FOUND;
                     case LOAD_ERROR_UNSUPPORTED_FILE_TYPE:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (Unsupported File type)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (Unsupported File type)");
                         return LOAD_ERROR_UNSUPPORTED_FILE_TYPE;
                     case LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (Unsupported Compression method)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (Unsupported Compression method)");
                         return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
                     case LOAD_ERROR_CANNOT_FIND_REGISTERED_DATA:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (Cannot find registered data)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (Cannot find registered data)");
                         return LOAD_ERROR_CANNOT_FIND_REGISTERED_DATA;
                     case LOAD_ERROR_MISMATCH_INNER_CHECK:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (Mismatch inner check)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (Mismatch inner check)");
                         return LOAD_ERROR_MISMATCH_INNER_CHECK;
                     default:
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Failed to Open and Parse. (Unknown error)");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Failed to Open and Parse. (Unknown error)");
                         return LOAD_ERROR_CANNOT_FIND_REGISTERED_DATA;
                 }
             }
@@ -428,13 +428,13 @@ namespace com.bridenia.RStacker.RawImage
                     }
                     else
                     {
-                        if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Active Area of this model is not registered.");
+                        if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Active Area of this model is not registered.");
                         return LOAD_ERROR_CANNOT_FIND_REGISTERED_DATA;
                     }
                 }
                 catch (Exception)
                 {
-                    if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Active Area of this model is not registered.");
+                    if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Active Area of this model is not registered.");
                     return LOAD_ERROR_CANNOT_FIND_REGISTERED_DATA;
                 }
             }
@@ -480,7 +480,7 @@ namespace com.bridenia.RStacker.RawImage
             compression = tmpByteArray[0] | (tmpByteArray[1] << 8);
             if (compression != 1)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "This tiff is Compressed. Not supported.(IFD#2)");
+                if (isLoggingEnable) host.Logging(Loglevel.ERROR, "This tiff is Compressed. Not supported.(IFD#2)");
                 return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
             }
 
@@ -501,7 +501,7 @@ namespace com.bridenia.RStacker.RawImage
             smallImageSamplePerPixel = tmpByteArray[0] | (tmpByteArray[1] << 8);
             if (smallImageSamplePerPixel != 3)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "This tiff is Compressed. Not supported.(IFD#2)");
+                if (isLoggingEnable) host.Logging(Loglevel.ERROR, "This tiff is Compressed. Not supported.(IFD#2)");
                 return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
             }
 
@@ -528,7 +528,7 @@ namespace com.bridenia.RStacker.RawImage
             compression = tmpByteArray[0] | (tmpByteArray[1] << 8);
             if (compression != 6)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "This tiff is not OLD JPEG. Not supported.");
+                if (isLoggingEnable) host.Logging(Loglevel.ERROR, "This tiff is not OLD JPEG. Not supported.");
                 return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
             }
 
@@ -580,7 +580,7 @@ namespace com.bridenia.RStacker.RawImage
 
             if (cr2TotalSliceCount != rawImageWidth)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.WARNING_, "RAW Image width mismatch between sensorInfo and CR2Slice");
+                if (isLoggingEnable) host.Logging(Loglevel.WARN, "RAW Image width mismatch between sensorInfo and CR2Slice");
                 rawImageWidth = cr2TotalSliceCount;
             }
 
@@ -690,7 +690,7 @@ namespace com.bridenia.RStacker.RawImage
 
             if (!isParsed)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Not Parsed yet.");
+                if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Not Parsed yet.");
                 return 1;
             }
 
@@ -775,7 +775,7 @@ namespace com.bridenia.RStacker.RawImage
 				    }
 				    if ( notFound)
                     {
-					    if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Mismatch small image width");
+					    if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Mismatch small image width");
 					    return 1;
 				    }
 			    }
@@ -824,7 +824,7 @@ namespace com.bridenia.RStacker.RawImage
 				    }
 				    if ( notFound)
                     {
-					    if (isLoggingEnable) host.Logging(Loglevel.ERROR_, "Mismatch small image height");
+					    if (isLoggingEnable) host.Logging(Loglevel.ERROR, "Mismatch small image height");
 					    return 1;
 				    }
 			    }
@@ -835,7 +835,7 @@ namespace com.bridenia.RStacker.RawImage
 
             if (newByteArray.Length != smallStripCount)
             {
-                if (isLoggingEnable) host.Logging(Loglevel.WARNING_, "Mismatch small image lengtht");
+                if (isLoggingEnable) host.Logging(Loglevel.WARN, "Mismatch small image lengtht");
                 return 1;
             }
         	

@@ -9,10 +9,6 @@ namespace com.bridenia.RStacker
         ERROR,
         WARN,
         INFO,
-        DEBUG,
-        LOGLEVEL_ERROR = ERROR,
-        LOGLEVEL_WARN = WARN,
-        ERROR_ = ERROR,
-        WARNING_ = WARN
+        DEBUG
     }
 }

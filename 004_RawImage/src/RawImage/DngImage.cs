@@ -317,7 +317,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 if (isLoggingEnable)
                 {
-                    host.Logging(Loglevel.LOGLEVEL_ERROR, "File name is not set.");
+                    host.Logging(Loglevel.ERROR, "File name is not set.");
                 }
                 return LOAD_ERROR_FILE_NOT_FOUND;
             }
@@ -330,19 +330,19 @@ namespace com.bridenia.RStacker.RawImage
                     case LOAD_ERROR_CFA_PARAM:
                         if (isLoggingEnable)
                         {
-                            host.Logging(Loglevel.LOGLEVEL_ERROR, "Failed to Open and Parse.(CFA parameter)");
+                            host.Logging(Loglevel.ERROR, "Failed to Open and Parse.(CFA parameter)");
                         }
                         return LOAD_ERROR_CFA_PARAM;
                     case LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD:
                         if (isLoggingEnable)
                         {
-                            host.Logging(Loglevel.LOGLEVEL_ERROR, "Failed to Open and Parse.(Unsupported Compression method)");
+                            host.Logging(Loglevel.ERROR, "Failed to Open and Parse.(Unsupported Compression method)");
                         }
                         return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
                     default:
                         if (isLoggingEnable)
                         {
-                            host.Logging(Loglevel.LOGLEVEL_ERROR, "Failed to Open and Parse.(Unknown error)");
+                            host.Logging(Loglevel.ERROR, "Failed to Open and Parse.(Unknown error)");
                         }
                         return LOAD_ERROR_UNKNOWN;
                 }
@@ -365,7 +365,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 if (isLoggingEnable)
                 {
-                    host.Logging(Loglevel.LOGLEVEL_ERROR, "Not Parsed yet.");
+                    host.Logging(Loglevel.ERROR, "Not Parsed yet.");
                 }
                 return 1;
             }
@@ -410,7 +410,7 @@ namespace com.bridenia.RStacker.RawImage
                     {
                         if (isLoggingEnable)
                         {
-                            host.Logging(Loglevel.LOGLEVEL_ERROR, "MessageDigest length is mismatch.");
+                            host.Logging(Loglevel.ERROR, "MessageDigest length is mismatch.");
                         }
                         return 2;
                     }
@@ -496,7 +496,7 @@ namespace com.bridenia.RStacker.RawImage
                 }
                 else
                 {
-                    host.Logging(Loglevel.LOGLEVEL_WARN, "Cannot find message digest tag");
+                    host.Logging(Loglevel.WARN, "Cannot find message digest tag");
                 }
             }
 
@@ -542,7 +542,7 @@ namespace com.bridenia.RStacker.RawImage
             }
             else
             {
-                host.Logging(Loglevel.LOGLEVEL_WARN, "Cannot find software tag");
+                host.Logging(Loglevel.WARN, "Cannot find software tag");
             }
 
             index = 0;
@@ -591,7 +591,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 if (isLoggingEnable)
                 {
-                    host.Logging(Loglevel.LOGLEVEL_ERROR, "This tiff is Compressed. Not supported.");
+                    host.Logging(Loglevel.ERROR, "This tiff is Compressed. Not supported.");
                 }
                 return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
             }
@@ -794,7 +794,7 @@ namespace com.bridenia.RStacker.RawImage
             {
                 if (isLoggingEnable)
                 {
-                    host.Logging(Loglevel.LOGLEVEL_ERROR, "CFA Array length is mismatch.");
+                    host.Logging(Loglevel.ERROR, "CFA Array length is mismatch.");
                 }
                 return LOAD_ERROR_CFA_PARAM;
             }
