@@ -75,10 +75,9 @@ namespace com.bridenia.RStacker.RawImage
         const int TIFF_TAG_COMPRESSION = 0x103;
         const int TIFF_TAG_MODEL = 0x110;
         const int TIFF_TAG_STRIPOFFSETS = 0x0111;
-        const int TIFF_TAG_IMAGE_ADDRESS = 0x0111;
         const int TIFF_TAG_ROW_PER_STRIP = 0x0116;
         const int TIFF_TAG_STRIPBYTECOUNTS = 0x0117;
-        const int TIFF_TAG_PLANAR_CONFIGRATION = 0x011C;
+        const int TIFF_TAG_PLANAR_CONFIGURATION = 0x011C;
 
         const int TIFF_TAG_SOFTWARE = 0x131;
 
@@ -87,7 +86,7 @@ namespace com.bridenia.RStacker.RawImage
         const int TIFF_TAG_BLACKLEVELREPEATDIM = 0xC619;
         const int TIFF_TAG_BLACKLEVEL = 0xC61A;
         const int TIFF_TAG_BLACKLEVELDELTAH = 0xC61B;
-        const int TIFF_TAG_BLACKELEVELDELAV = 0xC61C;
+        const int TIFF_TAG_BLACKLEVELDELTAV = 0xC61C;
 
         const int TIFF_TAG_WHITELEVEL = 0xC61D;
         const int TIFF_TAG_ACTIVEAREA = 0xC68D;
@@ -323,7 +322,7 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             int result = OpenAndParseTiffFile(fileName);
-            if (result != 0)
+            if (result != LOAD_SUCCESS)
             {
                 switch (result)
                 {
@@ -355,11 +354,11 @@ namespace com.bridenia.RStacker.RawImage
         /// Save DNG RAW image data to a file.
         /// </summary>
         /// <param name="newFilePath">Output file path.</param>
-        /// <param name="image8bitLeftShiftUintArray"> Calibrated blackLevel image data.</param>
+        /// <param name="newImageArray"> Calibrated blackLevel image data.</param>
         /// <returns>0 = Normal - SUCCESS</returns>
         /// <returns>1 = ERROR - Not Parsed yet.</returns>
         /// <returns>2 = ERROR - MessageDigest length is mismatch.</returns>
-        public int SaveAs(string newFilePath, uint[] image8bitLeftShiftUintArray)
+        public int SaveAs(string newFilePath, uint[] newImageArray)
         {
             if( ! isParsed )
             {
@@ -378,7 +377,7 @@ namespace com.bridenia.RStacker.RawImage
 				{
 
 					uint blackLevelValue = blackLevelArray[(yIndex % blackLevelDimRowCount) * blackLevelDimColCount + xIndex % blackLevelDimColCount] + blackLevelDeltaV[yIndex] + blackLevelDeltaH[xIndex];
-					int imageValue = (int)((image8bitLeftShiftUintArray[xIndex + yIndex * imageWidth] + blackLevelValue) >> 8);
+					int imageValue = (int)((newImageArray[xIndex + yIndex * imageWidth] + blackLevelValue) >> 8);
 					if( imageValue > maxPixelValue)
                     {
 						imageValue = maxPixelValue;
@@ -422,11 +421,11 @@ namespace com.bridenia.RStacker.RawImage
                     int fileLength = rawImageByteArray.Length;
                     int rowNumberForStrip = fileLength / rawImageRowPerStrip;
 
-                    int simdSize = TIFF_TAG_IMAGEWIDTH;
+                    int simdSize = 256;
                     int rowNumberForLine = rowNumberForStrip / simdSize;
                     int digestResultSize = ((rawImageRowPerStrip + simdSize - 1) / simdSize) * ((rowNumberForStrip + simdSize - 1) / simdSize);
 
-                    MD5CryptoServiceProvider md5Provider2 = new MD5CryptoServiceProvider();
+                    MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider();
                     byte[] md5ResultArray = new byte[digestResultSize * 16];
                     byte[] rawImageArray = new byte[simdSize * simdSize];
 
@@ -445,14 +444,14 @@ namespace com.bridenia.RStacker.RawImage
                                     rawImageArray, lanek * laneLength,
                                     laneLength);
                             }
-                            Array.Copy(md5Provider2.ComputeHash(rawImageArray, 0, laneCount * laneLength),
+                            Array.Copy(md5Provider.ComputeHash(rawImageArray, 0, laneCount * laneLength),
                                 0,
                                 md5ResultArray,
                                 targetIndex,
                                 16);
                             targetIndex += 16;
                         }
-                    md = md5Provider2.ComputeHash(md5ResultArray);
+                    md = md5Provider.ComputeHash(md5ResultArray);
                     // new ----- Use new raw image digest
 
                 }
@@ -501,9 +500,8 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             string nameOrVersion = "";
-            string appName = hostAppName;
             string nameAndVersion = hostAppName + " " + hostVersion;
-            int nameLength = appName.Length;
+            int nameLength = hostAppName.Length;
             int nameAndVersionLength = nameAndVersion.Length;
 
             int tagnumberForVersion = TIFF_TAG_SOFTWARE;
@@ -529,7 +527,7 @@ namespace com.bridenia.RStacker.RawImage
                 }
                 else if( nameLength + 1 < tagCountForVersion)
                 {
-                    nameOrVersion = appName + new string(' ', tagCountForVersion - nameLength - 1) + '\0';
+                    nameOrVersion = hostAppName + new string(' ', tagCountForVersion - nameLength - 1) + '\0';
                     byte[] nameOrVersionBytes = System.Text.Encoding.GetEncoding(932).GetBytes(nameOrVersion);
                     int position = tagValueBytesForVersion[0] + (tagValueBytesForVersion[1] << 8) + (tagValueBytesForVersion[2] << 16) + (tagValueBytesForVersion[3] << 24);
                     index = 0;
@@ -663,13 +661,13 @@ namespace com.bridenia.RStacker.RawImage
 
             switch (tagType)
             {
-                case 3: // short type
+                case TIFF_TAG_TYPE_SHORT: // short type
                     activeStartY = activeAreaBytes[0] | activeAreaBytes[1] << 8;
                     activeStartX = activeAreaBytes[2] | activeAreaBytes[3] << 8;
                     activeEndY = activeAreaBytes[4] | activeAreaBytes[5] << 8;
                     activeEndX = activeAreaBytes[6] | activeAreaBytes[7] << 8;
                     break;
-                case 4: // long type
+                case TIFF_TAG_TYPE_LONG: // long type
                 default:
                     activeStartY = activeAreaBytes[0] | activeAreaBytes[1] << 8 | activeAreaBytes[2] << 16 | activeAreaBytes[3] << 24;
                     activeStartX = activeAreaBytes[4] | activeAreaBytes[5] << 8 | activeAreaBytes[6] << 16 | activeAreaBytes[7] << 24;
@@ -699,11 +697,11 @@ namespace com.bridenia.RStacker.RawImage
             blackLevelRepeatDimArray = new short[2];
             switch (tagType)
             {
-                case 3: // type short
+                case TIFF_TAG_TYPE_SHORT: // type short
                     blackLevelRepeatDimArray[0] = (short)(blackLevelRepeatDimBytes[0] | blackLevelRepeatDimBytes[1] << 8);
                     blackLevelRepeatDimArray[1] = (short)(blackLevelRepeatDimBytes[2] | blackLevelRepeatDimBytes[3] << 8);
                     break;
-                case 4:
+                case TIFF_TAG_TYPE_LONG:
                     blackLevelRepeatDimArray[0] = (short)(blackLevelRepeatDimBytes[0] | blackLevelRepeatDimBytes[1] << 8);
                     blackLevelRepeatDimArray[1] = (short)(blackLevelRepeatDimBytes[4] | blackLevelRepeatDimBytes[5] << 8);
                     break;
@@ -719,19 +717,19 @@ namespace com.bridenia.RStacker.RawImage
 
             switch (tagType)
             {
-                case 3: // Type short
+                case TIFF_TAG_TYPE_SHORT: // Type short
                     for (int i = 0; i < tagCount; i++)
                     {
                         blackLevelArray[i] = ((uint)(blackLevelBytes[i * 2] | blackLevelBytes[i * 2 + 1] << 8)) << 8;
                     }
                     break;
-                case 4: // Type long
+                case TIFF_TAG_TYPE_LONG: // Type long
                     for (int i = 0; i < tagCount; i++)
                     {
                         blackLevelArray[i] = ((uint)(blackLevelBytes[i * 4] | blackLevelBytes[i * 4 + 1] << 8 | blackLevelBytes[i * 4 + 2] << 16 | blackLevelBytes[i * 4 + 3] << 24)) << 8;
                     }
                     break;
-                case 5: // Type rational
+                case TIFF_TAG_TYPE_RATIONAL: // Type rational
                     for (int i = 0; i < tagCount; i++)
                     {
                         blackLevelArray[i] = (uint)(
@@ -763,10 +761,10 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             // Get blackLevelDeltaV
-            byte[] blackLevelDeltaVBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_BLACKELEVELDELAV);
+            byte[] blackLevelDeltaVBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_BLACKLEVELDELTAV);
             if (blackLevelDeltaVBytes != null)
             {
-                int numberOfDeltaV = tiff.GetSubIfdTagCount(TIFF_TAG_BLACKELEVELDELAV);
+                int numberOfDeltaV = tiff.GetSubIfdTagCount(TIFF_TAG_BLACKLEVELDELTAV);
                 blackLevelDeltaV = new uint[numberOfDeltaV];
 
                 for (int i = 0; i < numberOfDeltaV; i++)
