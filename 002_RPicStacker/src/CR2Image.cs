@@ -108,11 +108,10 @@ namespace com.bridenia.RStacker.RawImage
         private const int TIFF_TAG_COMPRESSION = 259;
         private const int TIFF_TAG_MODEL = 272;
         private const int TIFF_TAG_STRIPOFFSETS = 273;
-        private const int TIFF_TAG_IMAGE_ADDRESS = 273;
         private const int TIFF_TAG_SAMPLE_PER_PIXEL = 277;
         private const int TIFF_TAG_ROW_PER_STRIP = 278;
         private const int TIFF_TAG_STRIPBYTECOUNTS = 279;
-        private const int TIFF_TAG_PLANAR_CONFIGRATION = 284;
+        private const int TIFF_TAG_PLANAR_CONFIGURATION = 284;
         private const int TIFF_TAG_SOFTWARE = 305;
         
         private const int TIFF_TAG_CFAPLANECOLOR = 50710;
@@ -120,7 +119,7 @@ namespace com.bridenia.RStacker.RawImage
         private const int TIFF_TAG_BLACKLEVELREPEATDIM = 50713;
         private const int TIFF_TAG_BLACKLEVEL = 50714;
         private const int TIFF_TAG_BLACKLEVELDELTAH = 50715;
-        private const int TIFF_TAG_BLACKELEVELDELAV = 50716;
+        private const int TIFF_TAG_BLACKLEVELDELTAV = 50716;
         private const int TIFF_TAG_WHITELEVEL = 50717;
         private const int TIFF_TAG_ACTIVEAREA = 50829;
         private const int TIFF_TAG_CFAREPEATPATTERNDIM = 33421;
@@ -131,7 +130,7 @@ namespace com.bridenia.RStacker.RawImage
         private const int MAKERNOTE_TAG_SENSOR_INFO = 0x00e0;
         private const int MAKERNOTE_TAG_PROCESSING_INFO = 0x00a0;
         private const int MAKERNOTE_TAG_COLOR_BALANCE = 0x4001;
-        private const int MAKERNOTE_VIGENETTING_CORR2 = 0x4016;
+        private const int MAKERNOTE_VIGNETTING_CORR2 = 0x4016;
         private const int MAKERNOTE_LIGHTING_OPT = 0x4018;
 
         //
@@ -310,7 +309,7 @@ namespace com.bridenia.RStacker.RawImage
             int[] ifdStartAddress = new int[4];
 
             // will contain dir number of each IFD (direntory in IFD)
-            int[] ifdCout = new int[4];
+            int[] ifdCount = new int[4];
 
             int nextIfdAddress = 0;
 
@@ -323,9 +322,9 @@ namespace com.bridenia.RStacker.RawImage
             for (int ifdIndex = 0; ifdIndex < 3; ifdIndex++)
             {
                 ifdStartAddress[ifdIndex] = nextIfdAddress;
-                ifdCout[ifdIndex] = allByteArray[nextIfdAddress] | (allByteArray[nextIfdAddress + 1] << 8);
+                ifdCount[ifdIndex] = allByteArray[nextIfdAddress] | (allByteArray[nextIfdAddress + 1] << 8);
 
-                nextIfdAddress += 2 + ifdCout[ifdIndex] * 12;
+                nextIfdAddress += 2 + ifdCount[ifdIndex] * 12;
                 nextIfdAddress = allByteArray[nextIfdAddress]
                                | (allByteArray[nextIfdAddress + 1] << 8)
                                | (allByteArray[nextIfdAddress + 2] << 16)
@@ -352,15 +351,15 @@ namespace com.bridenia.RStacker.RawImage
 
 
             // MakerNote Canon Processing Info
-            byte[] cameraInfoTagRawValueByteArray = makerNoteTiffParser.GetTagRawValueByteArray(MAKERNOTE_TAG_PROCESSING_INFO);
-            if (cameraInfoTagRawValueByteArray != null)
+            byte[] processingInfoTagRawValueByteArray = makerNoteTiffParser.GetTagRawValueByteArray(MAKERNOTE_TAG_PROCESSING_INFO);
+            if (processingInfoTagRawValueByteArray != null)
     		    pictureStyleAddress = 0x14
-					        + cameraInfoTagRawValueByteArray[0]
-					        + (cameraInfoTagRawValueByteArray[1] << 8)
-					        + (cameraInfoTagRawValueByteArray[2] << 16)
-					        + (cameraInfoTagRawValueByteArray[3] << 24);
+					        + processingInfoTagRawValueByteArray[0]
+					        + (processingInfoTagRawValueByteArray[1] << 8)
+					        + (processingInfoTagRawValueByteArray[2] << 16)
+					        + (processingInfoTagRawValueByteArray[3] << 24);
 
-            byte[] VIGNETCORR2TagRawValueByteArray = makerNoteTiffParser.GetTagRawValueByteArray(MAKERNOTE_VIGENETTING_CORR2);
+            byte[] VIGNETCORR2TagRawValueByteArray = makerNoteTiffParser.GetTagRawValueByteArray(MAKERNOTE_VIGNETTING_CORR2);
 		    if ( VIGNETCORR2TagRawValueByteArray != null)
 			    autoLightingOptimizeFlagAddress1 = 0x10
 					        + VIGNETCORR2TagRawValueByteArray[0]
@@ -378,9 +377,9 @@ namespace com.bridenia.RStacker.RawImage
 
 
             // MakerNote Canon SensorInfo
-            byte[] sensorInfoByteArray = makerNoteTiffParser.GetValueByteArray(0xe0);
-            int sensorInfoType = makerNoteTiffParser.GetTagType(0xe0);
-            int sensorInfoCount = makerNoteTiffParser.GetTagCount(0xe0);
+            byte[] sensorInfoByteArray = makerNoteTiffParser.GetValueByteArray(MAKERNOTE_TAG_SENSOR_INFO);
+            int sensorInfoType = makerNoteTiffParser.GetTagType(MAKERNOTE_TAG_SENSOR_INFO);
+            int sensorInfoCount = makerNoteTiffParser.GetTagCount(MAKERNOTE_TAG_SENSOR_INFO);
             ushort[] sensorInfo = new ushort[sensorInfoCount];
             for ( int sensorInfoIndex = 0; sensorInfoIndex < sensorInfoCount; sensorInfoIndex++)
 			    sensorInfo[sensorInfoIndex] =  (ushort)(sensorInfoByteArray[sensorInfoIndex * 2]
@@ -447,9 +446,9 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             // MakerNote Canon ColorBalance
-            int colorBalanceType = makerNoteTiffParser.GetTagType(0x4001);
-            int colorBalanceCount = makerNoteTiffParser.GetTagCount(0x4001);
-            byte[] colorBalanceByteArray = makerNoteTiffParser.GetValueByteArray(0x4001);
+            int colorBalanceType = makerNoteTiffParser.GetTagType(MAKERNOTE_TAG_COLOR_BALANCE);
+            int colorBalanceCount = makerNoteTiffParser.GetTagCount(MAKERNOTE_TAG_COLOR_BALANCE);
+            byte[] colorBalanceByteArray = makerNoteTiffParser.GetValueByteArray(MAKERNOTE_TAG_COLOR_BALANCE);
             int[] colorBalance = new int[colorBalanceCount];
             for ( int colorBalanceIndex = 0; colorBalanceIndex < colorBalanceCount; colorBalanceIndex++)
                 colorBalance[colorBalanceIndex] = colorBalanceByteArray[colorBalanceIndex * 2]
@@ -485,9 +484,9 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             // Image Layout
-            int imageLayoutType = smallImageTiffParser.GetTagType(TIFF_TAG_IMAGE_ADDRESS);
-            int imageLayoutCount = smallImageTiffParser.GetTagCount(TIFF_TAG_IMAGE_ADDRESS);
-            byte[] imageLayoutByteArray = smallImageTiffParser.GetValueByteArray(TIFF_TAG_IMAGE_ADDRESS);
+            int imageLayoutType = smallImageTiffParser.GetTagType(TIFF_TAG_STRIPOFFSETS);
+            int imageLayoutCount = smallImageTiffParser.GetTagCount(TIFF_TAG_STRIPOFFSETS);
+            byte[] imageLayoutByteArray = smallImageTiffParser.GetValueByteArray(TIFF_TAG_STRIPOFFSETS);
             int[] imageAddress = new int[imageLayoutCount];
             for ( int addressIndex = 0; addressIndex < imageLayoutCount; addressIndex++)
                 imageAddress[addressIndex] = imageLayoutByteArray[addressIndex * 4]
@@ -532,9 +531,9 @@ namespace com.bridenia.RStacker.RawImage
                 return LOAD_ERROR_UNSUPPORTED_COMPRESSION_METHOD;
             }
 
-            imageLayoutType = mainImageTiffParser.GetTagType(TIFF_TAG_IMAGE_ADDRESS);
-            imageLayoutCount = mainImageTiffParser.GetTagCount(TIFF_TAG_IMAGE_ADDRESS);
-            imageLayoutByteArray = mainImageTiffParser.GetValueByteArray(TIFF_TAG_IMAGE_ADDRESS);
+            imageLayoutType = mainImageTiffParser.GetTagType(TIFF_TAG_STRIPOFFSETS);
+            imageLayoutCount = mainImageTiffParser.GetTagCount(TIFF_TAG_STRIPOFFSETS);
+            imageLayoutByteArray = mainImageTiffParser.GetValueByteArray(TIFF_TAG_STRIPOFFSETS);
             imageAddress = new int[imageLayoutCount];
             for (int addressIndex = 0; addressIndex < imageLayoutCount; addressIndex++)
                 imageAddress[addressIndex] = imageLayoutByteArray[addressIndex * 4]
@@ -683,7 +682,7 @@ namespace com.bridenia.RStacker.RawImage
         
         
 
-        public int SaveAs(string newFilePath, uint[] image8bitLeftShiftUintArray)    // newImageArray is 8bit left shifted array
+        public int SaveAs(string newFilePath, uint[] newImageArray)    // newImageArray is 8bit left shifted array
         {
             int wRatio = 8;
             int hRatio = 8;
@@ -703,11 +702,11 @@ namespace com.bridenia.RStacker.RawImage
             {
                 for (int column = 0; column < imageWidth; column++)
                 {
-				    int tmpInt = (int)blackLevelArray[row % blackLevelDimRowCount * blackLevelDimColCount + column % blackLevelDimColCount];
-				    int tmpInt2 = (int)(image8bitLeftShiftUintArray[column + row * imageWidth] >> 8) + tmpInt;
-                    if (tmpInt2 > max_value) tmpInt2 = max_value;
+				    int blackLevelValue = (int)blackLevelArray[row % blackLevelDimRowCount * blackLevelDimColCount + column % blackLevelDimColCount];
+				    int imageValue = (int)(newImageArray[column + row * imageWidth] >> 8) + blackLevelValue;
+                    if (imageValue > max_value) imageValue = max_value;
 
-                    imageShortArray[activeStartX + column + (row + activeStartY) * rawImageWidth] = (short)tmpInt2;
+                    imageShortArray[activeStartX + column + (row + activeStartY) * rawImageWidth] = (short)imageValue;
                 }
             }
 
@@ -878,7 +877,7 @@ namespace com.bridenia.RStacker.RawImage
 						    int m = (startColumn + newImageStartX) * wRatio + k;
 						    int n = (startRow + newImageStartY) * hRatio + j;
 						    int p = cfaPatternArray[m % 2 + ((n + colorOffset) % 2 << 1)];
-						    valueSum[p] += (long)imageShortArray[m + rawImageWidth * n];
+						    valueSum[p] += imageShortArray[m + rawImageWidth * n];
 						    valueCounter[p] = valueCounter[p] + 1;
 					    }
 				    }
