@@ -520,11 +520,11 @@ namespace com.bridenia.RStacker
         private void SaveFileConfig()
         {
 
-            String traceoutputFileName = "";
+            String fileName = "";
             String fname = "";
             try
             {
-                traceoutputFileName = Program.appExecPath + pathSeparator + CONFIG_FILE_NAME;
+                fileName = Program.appExecPath + pathSeparator + CONFIG_FILE_NAME;
                 fname = Program.appExecPath + pathSeparator;
                 if (Directory.Exists(fname))
                 {
@@ -596,7 +596,7 @@ namespace com.bridenia.RStacker
                     // シリアライズ・オブジェクト作成
                     XmlSerializer serializer =
                         new XmlSerializer(typeof(UserFileConfig));
-                    FileStream fs = new FileStream(traceoutputFileName, FileMode.Create);
+                    FileStream fs = new FileStream(fileName, FileMode.Create);
                     // データを XML 形式で保存
                     serializer.Serialize(fs, ufc);
                     fs.Close();
@@ -610,7 +610,7 @@ namespace com.bridenia.RStacker
             {
                 MessageBox.Show(ex.Message);
                 MessageBox.Show(ex.StackTrace);
-                logger.Error("FileName:" + traceoutputFileName);
+                logger.Error("FileName:" + fileName);
                 logger.Error(ex.Message);
                 logger.Error(ex.StackTrace);
             }

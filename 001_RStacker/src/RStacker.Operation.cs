@@ -179,7 +179,7 @@ namespace com.bridenia.RStacker
                     if (isFlatFieldingPerColorFileApply)
                     {
                         //Get R processed data
-                        flatRedUintArrayS = SplitColorArray(fFlatRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[0];
+                        flatRedUintArrayS = SplitColorArray(fFlatRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[COLOR_RED];
 
                         //Load Flat Gref field Raw image File
                         IRawImage fFlatGRawImage = RawImageFactory.CreateRawImage(fileNameStringFlatGFileApply);
@@ -223,7 +223,7 @@ namespace com.bridenia.RStacker
                         }
 
                         //Green
-                        flatGreenUintArrayS = SplitColorArray(fFlatGRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[1];
+                        flatGreenUintArrayS = SplitColorArray(fFlatGRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[COLOR_GREEN];
 
                         //Load Flat Blue field Raw image File
                         IRawImage fFlatBRawImage = RawImageFactory.CreateRawImage(fileNameStringFlatBFileApply);
@@ -266,16 +266,16 @@ namespace com.bridenia.RStacker
                         }
 
                         //Get B processed data
-                        flatBlueUintArrayS = SplitColorArray(fFlatBRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[2];
+                        flatBlueUintArrayS = SplitColorArray(fFlatBRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY)[COLOR_BLUE];
 
                     }
                     else //through
                     {
                         List<uint[]> lflat = SplitColorArray(fFlatRawImage.Image8bitLeftShiftValueUintArray, W, H, aCfaPat, cfaX, cfaY);
 
-                        flatRedUintArrayS = lflat[0];
-                        flatGreenUintArrayS = lflat[1];
-                        flatBlueUintArrayS = lflat[2];
+                        flatRedUintArrayS = lflat[COLOR_RED];
+                        flatGreenUintArrayS = lflat[COLOR_GREEN];
+                        flatBlueUintArrayS = lflat[COLOR_BLUE];
                     }
 
                     //
@@ -1052,22 +1052,22 @@ namespace com.bridenia.RStacker
         // Flat correction check box was changed (Apply)
         private void checkBoxApplyFlat_CheckedChanged(object sender, EventArgs e)
         {
-            bool e1 = checkBoxApplyFlat.Checked;
-            bool e2 = checkBoxIsUsePerChannelFlat.Checked;
+            bool isApplyFlat = checkBoxApplyFlat.Checked;
+            bool isPerChannelFlat = checkBoxIsUsePerChannelFlat.Checked;
 
-            checkBoxIsUsePerChannelFlat.Enabled = e1;
-            labelFlatApply.Enabled = e1;
-            buttonApplyFlatBrowse.Enabled = e1;
-            buttonApplyFlatBrowseB.Enabled = (e1 & e2);
-            buttonApplyFlatBrowseG.Enabled = (e1 & e2);
-            labelFlatApplyB.Enabled = (e1 & e2);
-            labelFlatApplyG.Enabled = (e1 & e2);
+            checkBoxIsUsePerChannelFlat.Enabled = isApplyFlat;
+            labelFlatApply.Enabled = isApplyFlat;
+            buttonApplyFlatBrowse.Enabled = isApplyFlat;
+            buttonApplyFlatBrowseB.Enabled = (isApplyFlat & isPerChannelFlat);
+            buttonApplyFlatBrowseG.Enabled = (isApplyFlat & isPerChannelFlat);
+            labelFlatApplyB.Enabled = (isApplyFlat & isPerChannelFlat);
+            labelFlatApplyG.Enabled = (isApplyFlat & isPerChannelFlat);
         }
 
 
         #region Utility Method
         /// <summary>
-        /// File name conversion(ish)
+        /// File name conversion
         /// </summary>
         /// <remarks>ファイル名の変換</remarks>
         public static string ValidFileName(string s)
