@@ -343,9 +343,9 @@ namespace com.bridenia.RStacker.RawImage
 
             byte[] makerNoteByteArray = firstIfdParser.GetExifTagRawValueByteArray(EXIF_TAG_MAKERNOTE);
 		    int makerNoteStartByteIndex = makerNoteByteArray[0]
-                                        | (makerNoteByteArray[0 + 1] << 8)
-				                        | (makerNoteByteArray[0 + 2] << 16)
-				                        | (makerNoteByteArray[0 + 3] << 24);
+                                        | (makerNoteByteArray[1] << 8)
+				                        | (makerNoteByteArray[2] << 16)
+				                        | (makerNoteByteArray[3] << 24);
 
             TiffParser makerNoteTiffParser = new TiffParser(allByteArray, false, false, makerNoteStartByteIndex);
 

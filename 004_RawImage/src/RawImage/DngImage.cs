@@ -584,7 +584,7 @@ namespace com.bridenia.RStacker.RawImage
 
             // Compression
             byte[] compressionBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_COMPRESSION);
-            compression = compressionBytes[1 - 1] | compressionBytes[2 - 1] << 8;
+            compression = compressionBytes[0] | compressionBytes[1] << 8;
             if (compression != 1)
             {
                 if (isLoggingEnable)
@@ -647,13 +647,13 @@ namespace com.bridenia.RStacker.RawImage
 
             // RAW Image informaition
             byte[] rawImageWidthBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_IMAGEWIDTH);
-            rawImageWidth = rawImageWidthBytes[1 - 1] | rawImageWidthBytes[2 - 1] << 8 | rawImageWidthBytes[3 - 1] << 16 | rawImageWidthBytes[4 - 1] << 24;
+            rawImageWidth = rawImageWidthBytes[0] | rawImageWidthBytes[1] << 8 | rawImageWidthBytes[2] << 16 | rawImageWidthBytes[3] << 24;
 
             byte[] rawImageHeightBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_IMAGEHEIGHT);
-            rawImageHeight = rawImageHeightBytes[1 - 1] | rawImageHeightBytes[2 - 1] << 8 | rawImageHeightBytes[3 - 1] << 16 | rawImageHeightBytes[4 - 1] << 24;
+            rawImageHeight = rawImageHeightBytes[0] | rawImageHeightBytes[1] << 8 | rawImageHeightBytes[2] << 16 | rawImageHeightBytes[3] << 24;
 
             byte[] bitsPerSampleBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_BITSPERSAMPLE);
-            bitsPerSample = bitsPerSampleBytes[1 - 1] | bitsPerSampleBytes[2 - 1] << 8;
+            bitsPerSample = bitsPerSampleBytes[0] | bitsPerSampleBytes[1] << 8;
 
             // Get ACTIVE AREA
             byte[] activeAreaBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_ACTIVEAREA);
@@ -808,7 +808,7 @@ namespace com.bridenia.RStacker.RawImage
 
             // Get CFALayout
             byte[] cfaLayoutBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_CFALAYOUT);
-            int cfaLayout = cfaLayoutBytes[1 - 1] | cfaLayoutBytes[2 - 1] << 8;
+            int cfaLayout = cfaLayoutBytes[0] | cfaLayoutBytes[1] << 8;
             if (cfaLayout != CFA_LAYOUT_RECTANGULAR_LAYOUT)
             {
                 return LOAD_ERROR_CFA_PARAM;
