@@ -89,7 +89,7 @@ namespace com.bridenia.Tests
 
         private string[] Files()
         {
-            return Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Select(f => f.Substring(dir.Length + 1)).OrderBy(n => n, StringComparer.Ordinal).ToArray();
         }
 
         [Fact]
@@ -97,7 +97,8 @@ namespace com.bridenia.Tests
         {
             SetProgramFiles(true);
             string raw1 = WriteRaw("IMG_1.CR2", 800, 30, 1, 28, 10, "2024:01:01 22:00:00");
-            string raw2 = WriteRaw("IMG_2.cr2", 1600, 1, 250, 4, 1, "2024:01:02 03:04:05");
+            Directory.CreateDirectory(Path.Combine(dir, "b"));
+            string raw2 = WriteRaw("b/IMG_2.cr2", 1600, 1, 250, 4, 1, "2024:01:02 03:04:05");
             FormHarness.RunOnUiThread(() =>
             {
                 Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -115,10 +116,10 @@ namespace com.bridenia.Tests
                 }
             });
             Assert.Equal(new[] {
-                "IMG_1.CR2", "IMG_2.cr2",
-                "pre_IMG_1_ISO800_exp30sec_F2-8_org20240101-220000.dng",
-                "pre_IMG_2_ISO1600_exp0-0040sec_F4_org20240102-030405.dng",
-                "pre_IMG_2_ISO1600_exp1-250sec_F4_org20240102-030405.dng" }, Files());
+                "IMG_1.CR2", "b/IMG_2.cr2",
+                "b/pre_IMG_2_ISO1600_exp0-0040sec_F4_org20240102-030405.dng",
+                "b/pre_IMG_2_ISO1600_exp1-250sec_F4_org20240102-030405.dng",
+                "pre_IMG_1_ISO800_exp30sec_F2-8_org20240101-220000.dng" }, Files());
         }
 
         [Fact]
@@ -128,7 +129,7 @@ namespace com.bridenia.Tests
             Settings.Default.AddInfoIntListStr = "0,2";
             Settings.Default.PrefixString = "";
             string format = null;
-            bool openAfterInvalidPrefix = false;
+            bool openAfterInvalidPrefix = false, compressAfterInvalidPrefix = true;
             string[] notApplied = null;
             FormHarness.RunOnUiThread(() =>
             {
@@ -151,9 +152,11 @@ namespace com.bridenia.Tests
                         apply.SelectedIndex = 1;
                         Click((Form)config, "buttonDown");         // last one: stays
                         notApplied = notApply.Items.Cast<string>().ToArray();
+                        FormHarness.Find<CheckBox>(config, "checkBoxIsUseCompress").Checked = true;
                         FormHarness.Find<TextBox>(config, "textBoxPrefix").Text = "a/b";
                         Click((Form)config, "buttonOK");
                         openAfterInvalidPrefix = config.Visible;
+                        compressAfterInvalidPrefix = form.IsUseCompression;
                         FormHarness.Find<TextBox>(config, "textBoxPrefix").Text = "pre_";
                         Click((Form)config, "buttonOK");
                     }, () => Click(form, "buttonConfig")));
@@ -162,6 +165,7 @@ namespace com.bridenia.Tests
                 }
             });
             Assert.True(openAfterInvalidPrefix);
+            Assert.False(compressAfterInvalidPrefix);
             Assert.Equal(new[] { "CurrentDateTime", "ExpTime", "OrgDateTime", "ISO" }, notApplied);
             Assert.Equal("pre_[FNumber]_[SrcFileName].dng", format);
         }

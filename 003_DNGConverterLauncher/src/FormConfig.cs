@@ -123,6 +123,14 @@ namespace com.bridenia.DNGConverterLauncher
         #region EventHandling
         private void ButtonOK_Click(object sender, EventArgs e)
         {
+            // Check Prefix before any setting is set
+            string prefixStr = textBoxPrefix.Text;
+            char[] chars = System.IO.Path.GetInvalidFileNameChars();
+            if (prefixStr.IndexOfAny(chars) >= 0)
+            {
+                MessageBox.Show("Invalid characters exist in prefix");
+                return;
+            }
             fdngc.AddInfoIntList = addInfoIntList;
             fdngc.IsUseFixedPointValueInExpTime = checkBoxIsUseFixedPointValueInExpTime.Checked;
             // Compress Image Check Box
@@ -145,13 +153,6 @@ namespace com.bridenia.DNGConverterLauncher
                 this.fdngc.IsLoggingEnable = true;
             }
             // Set Prefix
-            string prefixStr = textBoxPrefix.Text;
-            char[] chars = System.IO.Path.GetInvalidFileNameChars();
-            if (prefixStr.IndexOfAny(chars) >= 0)
-            {
-                MessageBox.Show("Invalid characters exist in prefix");
-                return;
-            }
             fdngc.PrefixString = prefixStr;
             this.Close();
         }

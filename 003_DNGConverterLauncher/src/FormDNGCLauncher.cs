@@ -289,15 +289,6 @@ namespace com.bridenia.DNGConverterLauncher
                 this.buttonRun.Enabled = false;
                 int count = this.srcFileStringList.Count;
                 this.labelStatus.BackColor = Color.Red;
-                string workingPath;
-                if (isUseSameFolder)
-                {
-                    workingPath = Path.GetDirectoryName(srcFileStringList[0]);
-                }
-                else
-                {
-                    workingPath = outFolderName;
-                }
 
                 Stopwatch stopWatch = new Stopwatch();
                 stopWatch.Reset();
@@ -335,6 +326,15 @@ namespace com.bridenia.DNGConverterLauncher
                     arguments.Append(this.dngVersionString[0]);
 
                     string srcFilePath = srcFileStringList[fileCount];
+                    string workingPath;
+                    if (isUseSameFolder)
+                    {
+                        workingPath = Path.GetDirectoryName(srcFilePath);
+                    }
+                    else
+                    {
+                        workingPath = outFolderName;
+                    }
                     string origFileName = Path.GetFileNameWithoutExtension(Path.GetFileName(srcFilePath));
 
                     string nowDateTimeStr = DateTime.Now.ToString("yyyyMMdd-HHmmss");
@@ -355,6 +355,7 @@ namespace com.bridenia.DNGConverterLauncher
                     }
                     proc.Start();
                     proc.WaitForExit();
+                    proc.Dispose();
                     try
                     {
                         if (!File.Exists(workingPath + Path.DirectorySeparatorChar + tempName))
@@ -454,6 +455,7 @@ namespace com.bridenia.DNGConverterLauncher
         {
             FormConfig config = new FormConfig(this);
             config.ShowDialog();
+            config.Dispose();
             this.SetForm();
             ChangeLogLevel(logLevel);
         }
