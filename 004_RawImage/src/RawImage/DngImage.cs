@@ -46,7 +46,8 @@ namespace com.bridenia.RStacker.RawImage
         private int activeEndX;
         private int activeEndY;
 
-        private int imageDataOffsetAddress;
+        private int[] imageDataAddress;
+        private int[] imageDataLengths;
         private int rawImageRowPerStrip;
 
         private bool isParsed = false;
@@ -293,7 +294,8 @@ namespace com.bridenia.RStacker.RawImage
             activeStartY = 0;
             activeEndX = 0;
             activeEndY = 0;
-            imageDataOffsetAddress = 0;
+            imageDataAddress = null;
+            imageDataLengths = null;
 
             isParsed = false;
         }
@@ -544,10 +546,13 @@ namespace com.bridenia.RStacker.RawImage
             }
 
             index = 0;
-            for (int indexI = imageDataOffsetAddress; indexI < imageDataOffsetAddress + rawImageByteArray.Length; indexI++)
+            for (int strpi = 0; strpi < imageDataAddress.Length; strpi++)
             {
-                fileByteArray[indexI] = rawImageByteArray[index];
-                index++;
+                for (int indexI = imageDataAddress[strpi]; indexI < imageDataAddress[strpi] + imageDataLengths[strpi]; indexI++)
+                {
+                    fileByteArray[indexI] = rawImageByteArray[index];
+                    index++;
+                }
             }
 
             File.WriteAllBytes(newFilePath, fileByteArray);
@@ -599,12 +604,11 @@ namespace com.bridenia.RStacker.RawImage
             int tagType = tiff.GetSubIfdTagType(TIFF_TAG_STRIPOFFSETS);
             int tagCount = tiff.GetSubIfdTagCount(TIFF_TAG_STRIPOFFSETS);
             byte[] cfaStripOffsetsBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_STRIPOFFSETS);
-            int[] imageDataAddress = new int[tagCount];
+            imageDataAddress = new int[tagCount];
             for (int index = 0; index < tagCount; index++)
             {
                 imageDataAddress[index] = cfaStripOffsetsBytes[index * 4] | cfaStripOffsetsBytes[index * 4 + 1] << 8 | cfaStripOffsetsBytes[index * 4 + 2] << 16 | cfaStripOffsetsBytes[index * 4 + 3] << 24;
             }
-            imageDataOffsetAddress = imageDataAddress[0];
 
             // STRIP BYTE COUNTS
             tagType = tiff.GetSubIfdTagType(TIFF_TAG_STRIPBYTECOUNTS);
@@ -612,7 +616,7 @@ namespace com.bridenia.RStacker.RawImage
             byte[] cfaStripByteCountsBytes = tiff.GetSubIfdValueByteArray(TIFF_TAG_STRIPBYTECOUNTS);
 
             int imageDataLength = 0;
-            int[] imageDataLengths = new int[tagCount];
+            imageDataLengths = new int[tagCount];
             for (int index = 0; index < tagCount; index++)
             {
                 imageDataLengths[index] = cfaStripByteCountsBytes[index * 4] | cfaStripByteCountsBytes[index * 4 + 1] << 8 | cfaStripByteCountsBytes[index * 4 + 2] << 16 | cfaStripByteCountsBytes[index * 4 + 3] << 24;
@@ -824,13 +828,13 @@ namespace com.bridenia.RStacker.RawImage
                 {
                     uint blackLevelValue = blackLevelArray[(yIndex % blackLevelDimRowCount) * blackLevelDimColCount + xIndex % blackLevelDimColCount] + blackLevelDeltaH[xIndex] + blackLevelDeltaV[yIndex];
                     // black level > input value ?
-                    if ((uint)(imageShortArray[xIndex + activeStartX + (yIndex + activeStartY) * rawImageWidth] << 8) < blackLevelValue)
+                    if ((uint)((ushort)imageShortArray[xIndex + activeStartX + (yIndex + activeStartY) * rawImageWidth] << 8) < blackLevelValue)
                     {
                         image8bitLeftShiftUintArray[xIndex + yIndex * imageWidth] = 0;
                     }
                     else
                     {
-                        image8bitLeftShiftUintArray[xIndex + yIndex * imageWidth] =   ((uint)(imageShortArray[xIndex + activeStartX + (yIndex + activeStartY) * rawImageWidth] << 8)) - blackLevelValue;
+                        image8bitLeftShiftUintArray[xIndex + yIndex * imageWidth] =   ((uint)((ushort)imageShortArray[xIndex + activeStartX + (yIndex + activeStartY) * rawImageWidth] << 8)) - blackLevelValue;
                     }
                 }
             }
