@@ -83,7 +83,7 @@ namespace com.bridenia.util.LosslessJpeg
 
         private void CalculateGetLengthDict()
         {
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i <= 16; i++)
             {
                 int hListValue = GetValueFromLeafValue(i);
                 if (hListValue == 0xffff)

@@ -108,17 +108,18 @@ namespace com.bridenia.util.LosslessJpeg
                                 //YCbCr: 3
                                 numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
+                                // kept by order in the segment (1..N), whatever the component ids are
                                 soFComponentDataArray = new SoFComponentData[numberOfComponent + 1];
                                 for (int i = 0; i < numberOfComponent; i++)
                                 {
                                     int componentKey = inArray[tmpPos];
                                     tmpPos++;
-                                    soFComponentDataArray[componentKey] = new SoFComponentData();
+                                    soFComponentDataArray[i + 1] = new SoFComponentData();
                                     byte tmpValue = inArray[tmpPos];
-                                    soFComponentDataArray[componentKey].H = (tmpValue & 0xf0) >> 4;
-                                    soFComponentDataArray[componentKey].V = (tmpValue & 0x0f);
+                                    soFComponentDataArray[i + 1].H = (tmpValue & 0xf0) >> 4;
+                                    soFComponentDataArray[i + 1].V = (tmpValue & 0x0f);
                                     tmpPos++;
-                                    soFComponentDataArray[componentKey].QuantizationTable = inArray[tmpPos];
+                                    soFComponentDataArray[i + 1].QuantizationTable = inArray[tmpPos];
                                     tmpPos++;
                                 }
                                 break;
@@ -128,15 +129,16 @@ namespace com.bridenia.util.LosslessJpeg
                                 tmpPos += 2;
                                 numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
+                                // kept by order in the segment (1..N), whatever the component ids are
                                 soSComponentDataArray = new SoSComponentData[numberOfComponent + 1];
                                 for (int i = 0; i < numberOfComponent; i++)
                                 {
                                     int componentKey = inArray[tmpPos];
                                     tmpPos++;
-                                    soSComponentDataArray[componentKey] = new SoSComponentData();
+                                    soSComponentDataArray[i + 1] = new SoSComponentData();
                                     byte tmpValue = inArray[tmpPos];
-                                    soSComponentDataArray[componentKey].DcTableIndex = (tmpValue & 0xf0) >> 4;
-                                    soSComponentDataArray[componentKey].AcTableIndex = (tmpValue & 0x0f);
+                                    soSComponentDataArray[i + 1].DcTableIndex = (tmpValue & 0xf0) >> 4;
+                                    soSComponentDataArray[i + 1].AcTableIndex = (tmpValue & 0x0f);
                                     tmpPos++;
                                 }
 
@@ -244,7 +246,15 @@ namespace com.bridenia.util.LosslessJpeg
                                 tmpPos++;
                                 break;
                             default:
-                                tmpPos++;
+                                // an APPn or COM segment is skipped whole by its length
+                                if ((inArray[tmpPos + 1] & 0xf0) == 0xe0 || inArray[tmpPos + 1] == 0xfe)
+                                {
+                                    tmpPos += 2 + ((inArray[tmpPos + 2] << 8) | inArray[tmpPos + 3]);
+                                }
+                                else
+                                {
+                                    tmpPos++;
+                                }
                                 break;
                         }
                     }
