@@ -216,6 +216,7 @@ namespace com.bridenia.RStacker.RawImage
 		    fileName = "";
 
 		    image8bitLeftShiftUintArray = null;
+		    cfaPatternArray = new byte[] {1, 2, 0, 1};
 
             imageShortArray = null;
 
@@ -295,6 +296,10 @@ namespace com.bridenia.RStacker.RawImage
 
         private int OpenAndParseTiffFile(string fname)
         {
+            if (!File.Exists(fname))
+            {
+                return LOAD_ERROR_FILE_NOT_FOUND;
+            }
             byte[] allByteArray = File.ReadAllBytes(fname);
             
             if (allByteArray[0] != 'I' || allByteArray[1] != 'I'

@@ -328,6 +328,12 @@ namespace com.bridenia.RStacker.RawImage
             {
                 switch (result)
                 {
+                    case LOAD_ERROR_FILE_NOT_FOUND:
+                        if (isLoggingEnable)
+                        {
+                            host.Logging(Loglevel.ERROR, "Failed to Open and Parse.(File not found)");
+                        }
+                        return LOAD_ERROR_FILE_NOT_FOUND;
                     case LOAD_ERROR_CFA_PARAM:
                         if (isLoggingEnable)
                         {
@@ -561,6 +567,10 @@ namespace com.bridenia.RStacker.RawImage
 
         private int OpenAndParseTiffFile(string fname)
         {
+            if (!File.Exists(fname))
+            {
+                return LOAD_ERROR_FILE_NOT_FOUND;
+            }
             // Open file
             byte[] fileByteArray = File.ReadAllBytes(fname);
 
