@@ -127,9 +127,16 @@ namespace com.bridenia.Tests
                 "checkBoxIsUseProcessInfoSuffixApply", "checkBoxApplyFlat", "checkBoxIsUsePerChannelFlat", "checkBoxIsShiftMinToZero",
                 "checkBoxIsUseRegisteredActiveArea", "radioButtonFlatStdAbs" };
             string[] names = boxes.Concat(drops.Keys).Concat(texts.Keys).Concat(values.Keys).ToArray();
+            // a config.dat and an active-area list that cannot be read: their errors are shown, and closing writes new ones
+            File.WriteAllText(Path.Combine(dir, RStackerForm.CONFIG_FILE_NAME), "<UserFileConfig><");
+            Directory.CreateDirectory(Path.Combine(dir, "bridenia.com", "RStacker"));
+            File.WriteAllText(Path.Combine(dir, "bridenia.com", "RStacker", "ActiveAreaList.xml"), "<ArrayOfActiveArea><");
             FormHarness.RunOnUiThread(() =>
             {
-                RStackerForm form = Start();
+                RStackerForm form = null;
+                Assert.Equal(5, FormHarness.AnswerMessageBoxes(DialogResult.OK, () => form = Start()).Count);
+                Assert.Empty(FormHarness.AnswerMessageBoxes(DialogResult.OK, form.Close));
+                form = Start();
                 string[] first = names.Select(n => Shown(form, n)).ToArray();
 
                 // every setting changed in the window as the user changes it

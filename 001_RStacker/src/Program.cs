@@ -37,12 +37,13 @@ namespace com.bridenia.RStacker
 					        if (File.Exists(filePath))
 				            {
 	       				        XmlSerializer serializer = new XmlSerializer(typeof(UserFileConfig));
-        	                FileStream fs = new FileStream(filePath, FileMode.Open);
-							XmlReaderSettings readerSettings = new XmlReaderSettings();
-							readerSettings.DtdProcessing = DtdProcessing.Ignore;
-							readerSettings.XmlResolver = null;
-            	            ufc = (UserFileConfig)serializer.Deserialize(XmlReader.Create(fs, readerSettings));
-			                fs.Close();
+        	                using (FileStream fs = new FileStream(filePath, FileMode.Open))
+        	                {
+								XmlReaderSettings readerSettings = new XmlReaderSettings();
+								readerSettings.DtdProcessing = DtdProcessing.Ignore;
+								readerSettings.XmlResolver = null;
+	            	            ufc = (UserFileConfig)serializer.Deserialize(XmlReader.Create(fs, readerSettings));
+        	                }
 							langTmp=ufc.LanguageString;
 						}
 						} catch (Exception exp){

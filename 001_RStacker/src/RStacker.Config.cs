@@ -325,9 +325,10 @@ namespace com.bridenia.RStacker
                             // シリアライズされたデータを読み込む
                             XmlSerializer serializer =
                                 new XmlSerializer(typeof(UserFileConfig));
-                            FileStream fs = new FileStream(fileName, FileMode.Open);
-                            ufc = (UserFileConfig)serializer.Deserialize(fs);
-                            fs.Close();
+                            using (FileStream fs = new FileStream(fileName, FileMode.Open))
+                            {
+                                ufc = (UserFileConfig)serializer.Deserialize(fs);
+                            }
                         }
                         //20080623 change for Step2.0
                         isDarkSubtractionFlat = ufc.IsDarkSubtractionFlat;
@@ -429,10 +430,11 @@ namespace com.bridenia.RStacker
                 {
                     XmlSerializer aaserializer =
                         new XmlSerializer(typeof(List<ActiveArea>));
-                    StreamReader sr = new StreamReader(
-                        activeAreaLibraryFile, new UTF8Encoding(false));
-                    activeAreaList = (List<ActiveArea>)aaserializer.Deserialize(sr);
-                    sr.Close();
+                    using (StreamReader sr = new StreamReader(
+                        activeAreaLibraryFile, new UTF8Encoding(false)))
+                    {
+                        activeAreaList = (List<ActiveArea>)aaserializer.Deserialize(sr);
+                    }
 
                     activeAreaDictionary.Clear();
                     for (int i = 0; i < activeAreaList.Count; i++)
@@ -596,10 +598,11 @@ namespace com.bridenia.RStacker
                     // シリアライズ・オブジェクト作成
                     XmlSerializer serializer =
                         new XmlSerializer(typeof(UserFileConfig));
-                    FileStream fs = new FileStream(fileName, FileMode.Create);
-                    // データを XML 形式で保存
-                    serializer.Serialize(fs, ufc);
-                    fs.Close();
+                    using (FileStream fs = new FileStream(fileName, FileMode.Create))
+                    {
+                        // データを XML 形式で保存
+                        serializer.Serialize(fs, ufc);
+                    }
                 }
                 else
                 {
@@ -632,10 +635,11 @@ namespace com.bridenia.RStacker
                     }
                     XmlSerializer serializer =
                                          new XmlSerializer(typeof(List<ActiveArea>));
-                    StreamWriter sw = new StreamWriter(activeAreaLibraryFile,           
-                                false, new UTF8Encoding(false));
-                    serializer.Serialize(sw, activeAreaList);
-                    sw.Close();
+                    using (StreamWriter sw = new StreamWriter(activeAreaLibraryFile,           
+                                false, new UTF8Encoding(false)))
+                    {
+                        serializer.Serialize(sw, activeAreaList);
+                    }
                 }
             }
             catch (Exception ex)
