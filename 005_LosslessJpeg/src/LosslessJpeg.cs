@@ -108,11 +108,10 @@ namespace com.bridenia.util.LosslessJpeg
                                 //YCbCr: 3
                                 numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
-                                // kept by order in the segment (1..N), whatever the component ids are
+                                // kept by order in the segment (1..N); the component id byte is skipped
                                 soFComponentDataArray = new SoFComponentData[numberOfComponent + 1];
                                 for (int i = 0; i < numberOfComponent; i++)
                                 {
-                                    int componentKey = inArray[tmpPos];
                                     tmpPos++;
                                     soFComponentDataArray[i + 1] = new SoFComponentData();
                                     byte tmpValue = inArray[tmpPos];
@@ -129,11 +128,10 @@ namespace com.bridenia.util.LosslessJpeg
                                 tmpPos += 2;
                                 numberOfComponent = inArray[tmpPos];
                                 tmpPos++;
-                                // kept by order in the segment (1..N), whatever the component ids are
+                                // kept by order in the segment (1..N); the component id byte is skipped
                                 soSComponentDataArray = new SoSComponentData[numberOfComponent + 1];
                                 for (int i = 0; i < numberOfComponent; i++)
                                 {
-                                    int componentKey = inArray[tmpPos];
                                     tmpPos++;
                                     soSComponentDataArray[i + 1] = new SoSComponentData();
                                     byte tmpValue = inArray[tmpPos];
